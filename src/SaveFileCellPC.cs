@@ -1,0 +1,152 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.IO;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// One save slot. With no file it shows only the create button; otherwise it shows the role summary
+/// with enter and delete buttons.
+/// </summary>
+public class SaveFileCellPC : MonoBehaviour {
+	public Image roleImg;
+	public Button delBtn,createBtn,enterJHBtn;
+	public Text roleName,roleCareer,roleSN;
+
+	int ids;
+
+	/// <summary>
+	/// Listeners are added on every call and capture fileIndex, so this should run once per cell.
+	/// </summary>
+	public void InitView(int fileIndex){
+		ids = fileIndex;
+		createBtn.onClick.AddListener (() => {
+			CreateFile(fileIndex);
+		});
+		enterJHBtn.onClick.AddListener (EnterJH );
+		string filePath = UtilityFunc.TxtPathName (fileIndex);
+		if (File.Exists (filePath)) {
+			createBtn.gameObject.SetActive (false);
+			ShowInfo (fileIndex);
+			// The slot already in use has nothing to switch to, so its enter button is hidden.
+			if (PlayerPrefs.GetInt ("prefileindex") == fileIndex) {
+				enterJHBtn.gameObject.SetActive (false);
+			}
+		} else {
+			roleImg.gameObject.SetActive (false);
+			roleName.gameObject.SetActive (false);
+			enterJHBtn.gameObject.SetActive (false);
+			delBtn.gameObject.SetActive (false);
+			roleCareer.gameObject.SetActive (false);
+			roleSN.gameObject.SetActive(false);
+
+		}
+
+		// Deleting needs confirmation. The name in the prompt is whatever ShowInfo put into
+		// roleName.
+		delBtn.onClick.AddListener (() => {
+			UtilityFunc.SureTip(UtilityFunc.TopViewTrans() ,"确定删除？！" ,"确定删除【"+ roleName.text + "】的档案？",()=>{
+				DeleteFile(fileIndex);
+			});
+		});
+	}
+
+	void ShowInfo(int fileIndex){
+		JsonPlayerFile jpf = PlayPrefArr (fileIndex);
+		PrefFile[] prefarr = jpf.content;
+		System.Collections.Generic.List<DbFriend> friends = UtilityFunc.FriendsAll ();
+		System.Collections.Generic.List<DbPlace> places = UtilityFunc.PlaceAll ();
+
+		int occupyCount = 0;
+		int openStoreCount = 0;
+		string snString = string.Empty;
+		if (friends != null) {
+			snString = friends.Count + "个好友 ";
+		}
+		if (places != null) {
+			for (int a = 0; a < places.Count; a++) {
+				if (places[a].occupy == 1) {
+					occupyCount = occupyCount + 1;
+				} 
+				if (places[a].openStore == 1) {
+					openStoreCount = openStoreCount + 1;
+				}
+			}
+		}
+		if (openStoreCount > 0) {
+			snString += "开" + openStoreCount + "个铺子 ";
+		}
+		if (occupyCount > 0) {
+			snString += "攻占了" + occupyCount + "个门派山头";
+		}
+		roleSN.text = snString;
+
+		// Only these three keys are read. int.Parse throws on a non-numeric sex or career value.
+		for(int i=0;i<prefarr.Length;i++){
+			if (prefarr [i].prefKey == "playersex") {
+				roleImg.sprite = UtilityFunc.UtilitySprite ( int.Parse(prefarr [i].prefValue)==0 ? "head_male" : "head_female");	
+			}else if (prefarr [i].prefKey == "playername") {
+				roleName.text = prefarr [i].prefValue;
+			}else if(prefarr [i].prefKey == "playercareer"){
+				roleCareer.text = FileC.instance.jsonCareerArr[int.Parse(prefarr[i].prefValue)].name;
+			}
+		}
+	}
+	JsonPlayerFile PlayPrefArr(int fileIndex){
+		string fileNaem = UtilityFunc.TxtPathName (fileIndex);
+		string strarray = File.ReadAllText(fileNaem);
+		JsonPlayerFile jpf = JsonUtility.FromJson<JsonPlayerFile>(strarray);
+		return jpf;
+	}
+
+	/// <summary>
+	/// Order matters. The current slot is written to its file before its keys are cleared. Then the
+	/// chosen slot's keys are loaded and the index is switched before the scene reloads.
+	/// </summary>
+	void EnterJH(){
+		UtilityFunc.WaitingView ("切换中...");
+		UtilityFunc.SaveTxtFile (PlayerPrefs.GetInt ("prefileindex"));
+		UtilityFunc.DeletePlayerKey ();
+		UseNewFile (ids);
+		PlayerPrefs.SetInt ("prefileindex", ids);
+		PlayerPrefs.Save ();
+		SceneManager.LoadScene ("Home");
+	}
+	void DeleteFile(int fileIndex){
+		Debug.Log ("删除文档：" + fileIndex);
+		// The slot in use is refused; the player must switch to another slot first.
+		if (fileIndex == PlayerPrefs.GetInt ("prefileindex")) {
+			UtilityFunc.ShowTip ("不可删除", "请先切换到其他存档，再删此！", UtilityFunc.TopViewTrans ());
+			return;
+		}
+		UtilityFunc.WaitingView ("删除中");
+		UtilityFunc.DeletePlayerTxtFile(fileIndex);
+		UtilityFunc.ClearPlayerDb (fileIndex);
+		UtilityFunc.ClearAddThing ();
+		UtilityFunc.ShowTip ("删除成功！", "该档案已被删除.", UtilityFunc.TopViewTrans ());
+	}
+	void CreateFile(int fileIndex){
+		Debug.Log ("新建文档：" + fileIndex);
+		// The current slot is written out before the role-setting screen opens for the new slot.
+		UtilityFunc.SaveTxtFile (PlayerPrefs.GetInt("prefileindex"));
+		Transform creatTrans = UtilityFunc.InitPrefab ("Prefabs/RoleSetting", UtilityFunc.TopViewTrans ());
+		RoleSettingPC rsPC = creatTrans.GetComponent<RoleSettingPC> ();
+		rsPC.InitView (false,fileIndex);
+	}
+	void UseNewFile(int fileIndex){
+		Debug.Log ("使用新文档：" + fileIndex);
+		JsonPlayerFile jpf = PlayPrefArr (fileIndex);
+		PrefFile[] prefarr = jpf.content;
+		for(int i=0;i<prefarr.Length;i++){
+			PrefFile ef = prefarr [i];
+			// A valueType of "0" is stored as an int and "1" as a string. Any other type is
+			// skipped.
+			if (ef.valueType == "0") {
+				PlayerPrefs.SetInt (ef.prefKey, int.Parse (ef.prefValue));
+			} else if (ef.valueType == "1") {
+				PlayerPrefs.SetString (ef.prefKey, ef.prefValue);
+			}
+			Debug.Log ("setKey:" + i);
+		}
+		PlayerPrefs.Save ();
+	}
+}
