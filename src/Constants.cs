@@ -445,11 +445,16 @@ public enum SkillType2{
 public enum PriceType{
 	PriceTypeMoney=-1,
 	PriceTypeGold=-2,
+	PriceTypeNone=0,//不可出售
 }
 public enum GoodsType{
 	GoodsTypeEquip,
 	GoodsTypeBook,
 	GoodsTypeUtility,
+	GoodsTypeMaterials,
+}
+public enum FriendInTeam{
+	FriendInTeamNot=0,
 }
 /// <summary>
 /// Same numbering as PriceType for money and gold. A value of 0 means martial points, and positive

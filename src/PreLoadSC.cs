@@ -51,7 +51,7 @@ public class PreLoadSC : MonoBehaviour
 			FirstLaunchUtility();
 			Transform setRole = UtilityFunc.InitPrefab("Prefabs/RoleSetting", UtilityFunc.TopViewTrans());//置于最上
 			RoleSettingPC setRoleSC = setRole.GetComponent<RoleSettingPC>();
-			setRoleSC.InitView(true);
+			setRoleSC.InitView(true, WORDS.Playerfile_startIndex);
 			Transform showingDialog = UtilityFunc.InitPrefab("Prefabs/ShowDialog", UtilityFunc.TopViewTrans());
 			ShowingDialogPC showingSC = showingDialog.GetComponent<ShowingDialogPC>();
 			showingSC.InitView(new string[] { "江湖",
@@ -59,7 +59,7 @@ public class PreLoadSC : MonoBehaviour
 			                                  "这里有名门正派",
 			                                  "也有邪门歪道",
 			                                  "还有江湖浪子，市井小贩，强盗杀手",
-			                                  "而，你又会是谁？！" });
+			                                  "而，你又会是谁？！" }, 0f);
 			
 		}
 		else

@@ -188,7 +188,7 @@ public class RoleFightingPC : MonoBehaviour {
 
 		} else {
 			Role playerR = FileC.instance.jsonRoleArr[roleID];
-			type =  (isEnemy)? RoleType.RoleTypeEnemy:RoleType.RoleTypeNpc;
+			type =  (isEnemy)? RoleType.RoleTyeEnemy:RoleType.RoleTyeFriend;
 			if (!isEnemy) {
 				DbFriend dbf = UtilityFunc.FriendByID (roleID);
 				// A nickname stored as the text "null" keeps the table name.
