@@ -47,7 +47,7 @@ public static class Program
 		Player.RegisterScene("Wu", () => { new GameObject("View"); Controller<WuSC>(); });
 
 		// Prefabs that the code closes with UtilityFunc.ClearAddThing after their action.
-		foreach (string prefab in new[] { "Waiting", "InputSure", "ChooseRect", "GoodsDetail", "EquipDoing", "SkillDoing", "RoleDetail" })
+		foreach (string prefab in new[] { "Waiting", "InputSure", "ChooseRect", "GoodsDetail", "SkillDoing", "RoleDetail" })
 			Player.RegisterPrefab(prefab, go => go.tag = "AddThing");
 		// Parts that a prefab holds hidden until the code shows them.
 		Player.RegisterPrefab("Book", go => Hide(go, "coverImg"));
@@ -55,11 +55,23 @@ public static class Program
 		Player.RegisterPrefab("PlaceDetail", go => Hide(go, "storyTaskBtn", "noRoleTipText", "noGoodsTipText"));
 		Player.RegisterPrefab("SkillPanel", go => Hide(go, "skill1Btn", "skill2Btn", "skill3Btn", "skill4Btn",
 			"skill1bgImg", "skill2bgImg", "skill3bgImg", "skill4bgImg"));
+		// Parts that a prefab holds inside a panel the code shows or hides as a whole.
+		Player.RegisterPrefab("EquipDoing", go =>
+		{
+			go.tag = "AddThing";
+			Nest(go, "oldEquip", "oldEquipImage", "oldEquipName", "oldEquipDes", "oldEquipProp", "starImg", "downBtn");
+		});
+		Player.RegisterPrefab("FightResult", go => Nest(go, "friendDialog", "friendGetImg", "friendGetNumText", "friendSayingText"));
 	}
 
 	static T Controller<T>() where T : MonoBehaviour
 	{
 		return new GameObject("Controller").AddComponent<T>();
+	}
+
+	static void Nest(GameObject go, string panel, params string[] parts)
+	{
+		foreach (string part in parts) go.transform.Find(part).SetParent(go.transform.Find(panel));
 	}
 
 	static void Hide(GameObject go, params string[] parts)
