@@ -151,10 +151,10 @@ public class ToBeFriendPC : MonoBehaviour
             case 4: UtilityFunc.ChangePointGoods(PointGoodsType.PointGoodsMoney, -roleTemp.needNum); break;
             default: break;
         }
-        // A negative need encodes a goods id as -need.
+        // A negative need encodes a goods id as -need; those goods are paid like needs 1 and 4.
         if (roleTemp.need < 0)
         {
-            UtilityFunc.ChangeGoods(-roleTemp.need, roleTemp.needNum);
+            UtilityFunc.ChangeGoods(-roleTemp.need, -roleTemp.needNum);
         }
         //声望威胁处理
         WarningWorkWithFriend(roleID);
