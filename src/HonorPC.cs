@@ -26,8 +26,8 @@ public class HonorPC : MonoBehaviour
 
         // sprIndex
         string tip;
-        // Honor 1 has no button here, though ReachHonor handles it.
         if (ReachHonor(0, out tip)) { honor0Btn.image.sprite = UtilityFunc.BtnSprite("honor0"); }
+        if (ReachHonor(1, out tip)) { honor1Btn.image.sprite = UtilityFunc.BtnSprite("honor1"); }
         if (ReachHonor(2, out tip)) { honor2Btn.image.sprite = UtilityFunc.BtnSprite("honor2"); }
         if (ReachHonor(3, out tip)) { honor3Btn.image.sprite = UtilityFunc.BtnSprite("honor3"); }
         if (ReachHonor(4, out tip)) { honor4Btn.image.sprite = UtilityFunc.BtnSprite("honor4"); }
@@ -35,6 +35,7 @@ public class HonorPC : MonoBehaviour
         if (ReachHonor(6, out tip)) { honor6Btn.image.sprite = UtilityFunc.BtnSprite("honor6"); }
 
         honor0Btn.onClick.AddListener(delegate { ShowTip(0); });
+        honor1Btn.onClick.AddListener(delegate { ShowTip(1); });
         honor2Btn.onClick.AddListener(delegate { ShowTip(2); });
         honor3Btn.onClick.AddListener(delegate { ShowTip(3); });
         honor4Btn.onClick.AddListener(delegate { ShowTip(4); });
