@@ -53,8 +53,12 @@ public class SaveFileCellPC : MonoBehaviour {
 	void ShowInfo(int fileIndex){
 		JsonPlayerFile jpf = PlayPrefArr (fileIndex);
 		PrefFile[] prefarr = jpf.content;
+		// FriendsAll and PlaceAll read the slot in prefileindex, so it points at this cell's slot meanwhile.
+		int preIndex = PlayerPrefs.GetInt ("prefileindex");
+		PlayerPrefs.SetInt ("prefileindex", fileIndex);
 		System.Collections.Generic.List<DbFriend> friends = UtilityFunc.FriendsAll ();
 		System.Collections.Generic.List<DbPlace> places = UtilityFunc.PlaceAll ();
+		PlayerPrefs.SetInt ("prefileindex", preIndex);
 
 		int occupyCount = 0;
 		int openStoreCount = 0;
