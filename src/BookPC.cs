@@ -97,6 +97,7 @@ public class BookPC : MonoBehaviour {
                         return;
                 }
                 UtilityFunc.AddSayingToRecord(inputField.text, ids);
+                ShowContent(ids);
                 UtilityFunc.ShowTipTextNobg("填写成功！");
                 UtilityFunc.ClearAddThing();
         }
