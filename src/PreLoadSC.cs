@@ -85,5 +85,7 @@ public class PreLoadSC : MonoBehaviour
 		// A new player starts with both music settings on.
 		UtilityFunc.SetBoolValueOfPref("bgmusicon", true);
 		UtilityFunc.SetBoolValueOfPref("gamemusicon", true);
+		// FileC.Start ran before the setting existed, so the music starts here.
+		UtilityFunc.PlayBgMusic(WORDS.RS_Sound_bg);
 	}
 }
