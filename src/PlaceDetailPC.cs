@@ -125,6 +125,7 @@ public class PlaceDetailPC : MonoBehaviour {
     void BackJH()
     {
         UtilityFunc.SetBoolValueOfPref("playerquitJH", false);
+        UtilityFunc.ChangeHonor(-1000);
         UtilityFunc.ShowAndAddRecord("重出江湖！", UtilityFunc.MonthAndDayByChinese() + "你重出江湖,看来江湖又要动荡了！", string.Empty);
         Destroy(this.gameObject);
     }

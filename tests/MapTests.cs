@@ -209,6 +209,7 @@ public class MapTests
             Assert.Contains("退隐后重出会减1000点声望！", s.Do(D("quitBtn")));
             Assert.Contains("eventTitle \"重出江湖！\"", s.Do(Yes));
             Assert.Equal(0, Pref("quitJH"));
+            Assert.Equal(0, Pref("honor"));
         }
     }
 
