@@ -617,6 +617,7 @@ public class FightingSC : MonoBehaviour
             if (UtilityC.instance.prePlace >= 0)
             {
                 rongYu = -100;
+                UtilityFunc.ChangeHonor(rongYu);
             }
             resultPc.InitView(false, getGold, totalRmb, totalExp, totalCoin, rongYu, honorWords,
                 NextLevel, UtilityC.instance.prePlace==-2);
