@@ -617,6 +617,7 @@ public class FightingSC : MonoBehaviour
             if (UtilityC.instance.prePlace >= 0)
             {
                 rongYu = -100;
+                UtilityFunc.ChangeHonor(rongYu);
             }
             resultPc.InitView(false, getGold, totalRmb, totalExp, totalCoin, rongYu, honorWords,
                 NextLevel, UtilityC.instance.prePlace==-2);
@@ -809,7 +810,7 @@ public class FightingSC : MonoBehaviour
                 words = "皇族经验 +" + exp;
                 break;
             case 5:
-                if (enemyGroup != 2)
+                if (enemyGroup == 2)
                 {
                     exp /= 2;
                     words = "打魔教之人，正派经验减半.+" + exp;
