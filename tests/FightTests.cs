@@ -211,7 +211,7 @@ public class FightTests
             Assert.Equal(30, Num(screen, "expText"));
             Assert.Equal(12, Num(screen, "honorText"));
             Assert.Equal(12, PlayerPrefs.GetInt("playerhonor"));
-            Assert.Contains("extraText \"正派经验 +0 让对手1招，声望+1倍\"", screen);
+            Assert.Contains("extraText \"打魔教之人，正派经验减半.+0 让对手1招，声望+1倍\"", screen);
             Assert.Equal(copper + Num(screen, "moneyText"), PlayerPrefs.GetInt("playermoney"));
             Assert.Equal(gold + Num(screen, "goldText"), PlayerPrefs.GetInt("playergold"));
             Assert.Equal(Num(screen, "wxdText"), PlayerPrefs.GetInt("playerWXD"));
