@@ -48,7 +48,6 @@ namespace UnityEngine
         internal string prefabName;
         readonly Transform transformValue;
 
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, true) { }
 
@@ -200,7 +199,7 @@ namespace UnityEngine
         public Vector3 position { get { return localPosition; } set { localPosition = value; } }
         public Vector3 localScale { get; set; } = new Vector3(1f, 1f, 1f);
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public Transform parent { get { return parentTransform; } }
         public int childCount { get { return children.Count; } }
 
         public void SetParent(Transform newParent)

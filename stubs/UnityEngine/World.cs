@@ -259,7 +259,7 @@ namespace UnityEngine.StandIn
         /// </summary>
         internal static T Instantiate<T>(T original, Transform parent, Vector3? position) where T : Object
         {
-            GameObject template = original as GameObject ?? (original as Component)?.gameObject;
+            GameObject template = original as GameObject ?? (original as Transform)?.gameObject;
             if (template == null || template.prefabName == null)
                 throw new NotSupportedException("The stand-in instantiates prefabs from Resources.Load only");
             GameObject clone = new GameObject(template.prefabName + "(Clone)", parent == null) { fromPrefab = true };
@@ -274,9 +274,7 @@ namespace UnityEngine.StandIn
             Action<GameObject> setup;
             if (prefabSetups.TryGetValue(template.prefabName, out setup)) setup(clone);
             if (clone.activeInHierarchy) AwakeTree(clone);
-            if (original is GameObject) return (T)(object)clone;
-            if (original is Transform) return (T)(object)clone.transform;
-            return (T)(object)clone.components.First(c => c.GetType() == original.GetType());
+            return original is GameObject ? (T)(object)clone : (T)(object)clone.transform;
         }
 
         static readonly Dictionary<string, Type> controllerTypes = new Dictionary<string, Type>();
