@@ -162,13 +162,6 @@ public class HomePanelTests
     }
 
     [Fact]
-    public void StorePanelOpens()
-    {
-        using (Session s = Home())
-            Assert.Contains("Store(Clone)", s.Do("click Controller/storeBtn"));
-    }
-
-    [Fact]
     public void HonorsAreLitWhenReachedAndTellTheirRequirement()
     {
         using (Session s = Home())

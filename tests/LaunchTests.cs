@@ -72,6 +72,7 @@ public class LaunchTests
         }
     }
 
+    /// <summary>Also the store panel's job: it opens, and has no behaviour of its own.</summary>
     [Fact]
     public void HomeButtonsReachTheirScenesAndPanels()
     {
