@@ -52,7 +52,12 @@ public static class Program
 		// Parts that a prefab holds hidden until the code shows them.
 		Player.RegisterPrefab("Book", go => Hide(go, "coverImg"));
 		Player.RegisterPrefab("ContentCell", go => Hide(go, "winImg"));
-		Player.RegisterPrefab("PlaceDetail", go => Hide(go, "storyTaskBtn", "noRoleTipText", "noGoodsTipText"));
+		Player.RegisterPrefab("PlaceDetail", go =>
+		{
+			Hide(go, "storyTaskBtn", "noRoleTipText", "noGoodsTipText");
+			Nest(go, "storyTaskBtn", "storyBtnText");
+			Nest(go, "quitBtn", "quitText");
+		});
 		Player.RegisterPrefab("SkillPanel", go => Hide(go, "skill1Btn", "skill2Btn", "skill3Btn", "skill4Btn",
 			"skill1bgImg", "skill2bgImg", "skill3bgImg", "skill4bgImg"));
 		// Parts that a prefab holds inside a panel the code shows or hides as a whole.
