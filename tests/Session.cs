@@ -24,6 +24,7 @@ public sealed class Session : IDisposable
         Directory.SetCurrentDirectory(Dir);
         Console.SetError(TextWriter.Null);
         Program.RegisterScenes();
+        UnityEngine.Random.InitState(0);
         Screen = Player.Start("PreLoad");
     }
 
@@ -43,6 +44,7 @@ public sealed class Session : IDisposable
     public string Relaunch()
     {
         PlayerPrefs.Save();
+        UnityEngine.Random.InitState(0);
         Screen = Player.Start("PreLoad");
         return Screen;
     }

@@ -53,7 +53,7 @@ namespace UnityEngine
     {
         static System.Random random = new System.Random(0);
 
-        /// <summary>A run starts from a fixed seed, so it is repeatable.</summary>
+        /// <summary>The same seed gives the same numbers; the program seeds from the clock, tests fix it.</summary>
         public static void InitState(int seed) { random = new System.Random(seed); }
 
         /// <summary>The maximum is excluded; a range that is empty gives min.</summary>

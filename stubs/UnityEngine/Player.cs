@@ -36,14 +36,15 @@ namespace UnityEngine.StandIn
             World.Reset();
             Reset?.Invoke();
             PlayerPrefs.Load();
-            Random.InitState(0);
             World.LoadScene(firstScene);
             Settle();
             return Screen();
         }
 
+        /// <summary>The program's run: Random is seeded afresh from the clock, as Unity's is.</summary>
         public static void Run(string firstScene, TextReader input, TextWriter output)
         {
+            Random.InitState(Environment.TickCount);
             output.WriteLine(Start(firstScene));
             output.WriteLine("commands: " + Commands);
             string line;
