@@ -5,6 +5,7 @@ using System;
 using System.Text;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -47,7 +48,7 @@ public static class Program
 		Player.RegisterScene("Wu", () => { new GameObject("View"); Controller<WuSC>(); });
 
 		// Prefabs that the code closes with UtilityFunc.ClearAddThing after their action.
-		foreach (string prefab in new[] { "Waiting", "InputSure", "ChooseRect", "GoodsDetail", "SkillDoing", "RoleDetail" })
+		foreach (string prefab in new[] { "Waiting", "InputSure", "ChooseRect", "GoodsDetail", "SkillDoing", "RoleDetail", "SaveFile" })
 			Player.RegisterPrefab(prefab, go => go.tag = "AddThing");
 		// Parts that a prefab holds hidden until the code shows them.
 		Player.RegisterPrefab("Book", go => Hide(go, "coverImg"));
@@ -67,6 +68,14 @@ public static class Program
 			Nest(go, "oldEquip", "oldEquipImage", "oldEquipName", "oldEquipDes", "oldEquipProp", "starImg", "downBtn");
 		});
 		Player.RegisterPrefab("FightResult", go => Nest(go, "friendDialog", "friendGetImg", "friendGetNumText", "friendSayingText"));
+		// A button wired in the prefab's inspector, and a slider's range as the prefab holds it.
+		Player.RegisterPrefab("Store", go => go.transform.Find("closeBtn").GetComponent<Button>().onClick.AddListener(() => UnityEngine.Object.Destroy(go)));
+		Player.RegisterPrefab("BuyGoods", go =>
+		{
+			Slider slider = go.transform.Find("buyNumSlider").GetComponent<Slider>();
+			slider.minValue = 1;
+			slider.maxValue = 100;
+		});
 	}
 
 	static T Controller<T>() where T : MonoBehaviour

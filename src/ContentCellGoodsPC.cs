@@ -291,6 +291,7 @@ public class ContentCellGoodsPC : MonoBehaviour
     void ChooseViewDoing()
     {
         UtilityFunc.GoodsPlaceDone(ids);
+        haveGetImg.gameObject.SetActive(true);
         UtilityFunc.ClearAddThing();
         UtilityFunc.ShowTipTextNobg("恭喜获取！");
     }

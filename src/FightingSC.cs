@@ -665,6 +665,7 @@ public class FightingSC : MonoBehaviour
             {
                 gentleTimesSex = 10;
             }
+            UtilityFunc.ChangeLove(gentleTimesSex);
             honorWords = " 让对手" + gentleTimes + "招，声望+" + gentleTimes + "倍";
         }
         Debug.Log("3");

@@ -111,6 +111,8 @@ public class GoodsDetailPC : MonoBehaviour
 
         UtilityFunc.ChangeGoods(ids, -mAmount);
         UtilityFunc.ShowTipTextNobg(UtilityFunc.GoodsPriceTypeName(ids) + " +" + (mAmount * mSellPrice));
+        // The bag view is reloaded to match, as selling by star does.
+        GameObject.Find("View/BagView").GetComponent<BagViewPC>().ReloadBag();
         UtilityFunc.ClearAddThing();
     }
 
@@ -183,6 +185,7 @@ public class GoodsDetailPC : MonoBehaviour
             UtilityFunc.ChangeGoods(ids, -mAmount);
         }
 
+        GameObject.Find("View/BagView").GetComponent<BagViewPC>().ReloadBag();
         UtilityFunc.ClearAddThing();
     }
 

@@ -50,7 +50,7 @@ public class HomeSC : MonoBehaviour
 		});
 		bookBtn.onClick.AddListener(() =>
 		{
-			UtilityFunc.InitPrefab("Prefabs/Book", UtilityFunc.TopViewTrans());
+			MapSC.ShowRecord();
 		});
 		storeBtn.onClick.AddListener(() =>
 		{

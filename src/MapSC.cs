@@ -25,7 +25,8 @@ public class MapSC : MonoBehaviour
 		AboutStory();
 		PlaceStoreAndOccupy();
 	}
-	void ShowRecord()
+	/// <summary>Also Home's book button: the latest record's page, or the cover and a tip.</summary>
+	public static void ShowRecord()
 	{
 		Transform BookPanel = UtilityFunc.InitPrefab("Prefabs/Book", UtilityFunc.TopViewTrans());
 		BookPC BookSC = BookPanel.GetComponent<BookPC>();

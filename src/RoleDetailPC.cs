@@ -227,6 +227,9 @@ public class RoleDetailPC : MonoBehaviour {
     /// The popup closes after the team change because its friend data is now stale.
     /// </summary>
     void EnterTeam() {
+        // A slot holds one friend of each sex, so the one already there leaves it.
+        int previous = PlayerPrefs.GetInt(FileC.instance.jsonRoleArr[ids].sex == 0 ? "playerboyinteam" : "playergirlinteam");
+        if (previous != 0) UtilityFunc.FriendTeamWork(previous, false);
         UtilityFunc.FriendTeamWork(ids, true);
         RefreshTeam();
         UtilityFunc.ShowTipTextNobg("已上阵！");

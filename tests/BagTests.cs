@@ -49,14 +49,18 @@ public class BagTests
             Assert.DoesNotContain("useBtn", screen);
             s.Do("click " + Detail + "sellAllBtn");
             Assert.Contains("卖出可得 200铜钱", s.Screen);
-            Assert.DoesNotContain("GoodsDetail(Clone)", s.Do(Sure));
+            // The bag reloads without the sold stack.
+            screen = s.Do(Sure);
+            Assert.DoesNotContain("GoodsDetail(Clone)", screen);
+            Assert.Contains("moneyText \"500\"", screen);
+            Assert.DoesNotContain("酒", screen);
             Assert.Equal(500, PlayerPrefs.GetInt("playermoney"));
             Assert.Equal(0, UtilityFunc.GoodsAmount(46));
 
             // Use both potions: 10% for 2 x 3 rounds.
             s.Do(Cell(1), "click " + Detail + "useAllBtn");
             Assert.Contains("将替换原有【伤害加成】!全部大力丸", s.Screen);
-            s.Do(Sure);
+            Assert.DoesNotContain("大力丸", s.Do(Sure));
             Assert.Equal(10, PlayerPrefs.GetInt("playerbuffattackpercent"));
             Assert.Equal(6, PlayerPrefs.GetInt("playerbuffattackround"));
             Assert.Equal(0, UtilityFunc.GoodsAmount(42));
@@ -130,8 +134,6 @@ public class BagTests
             Assert.Equal(20, PlayerPrefs.GetInt("playergold"));
             Assert.Equal(0, PlayerPrefs.GetInt("playermoney"));
 
-            // The same type again does nothing (the sold book stays listed); another type rebuilds.
-            Assert.Contains("横扫千军图", s.Do("click " + Bag + "typeBookBtn"));
             string screen = s.Do("click " + Bag + "typeAllBtn");
             Assert.DoesNotContain("横扫千军图", screen);
             Assert.Contains("木剑", screen);

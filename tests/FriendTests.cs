@@ -97,11 +97,17 @@ public class FriendTests
         using (Session s = new Session())
         {
             s.NewCharacter();
+            // Two turns yielded to a woman, then a win: the love count rises by two.
+            s.Do("click Controller/placeBtnParent/新手村/detailBtn", "click " + Cell + "1/contentBtn", "click " + Detail + "fightBtn");
+            for (int yields = 0, i = 0; yields < 2 && i < 40; i++)
+                if (s.Do("wait 1").Contains("gentleBtn")) { s.Do("click Controller/fightPlace/SkillPanel(Clone)/gentleBtn"); yields++; }
+            FightOut(s);
             UtilityFunc.AddFriend(4, "null");
             UtilityFunc.AddFriend(5, "null");
             UtilityFunc.ChangeGoods(47, 3);
             string girl = "click Controller/femaleContent/FriendRoleCell(Clone)/roleBtn";
             string screen = s.Do("click Controller/friendBtn");
+            Assert.Contains("异性缘：2", screen);
             Assert.Contains("flowerNumText \"3\"", screen);
             Assert.Contains("好友数：2", screen);
             Assert.Contains("role4m", Part(screen, "femaleContent"));
@@ -222,15 +228,19 @@ public class FriendTests
             Assert.Equal(200, UtilityFunc.FriendByID(5).level);
             Assert.Equal(1002, UtilityFunc.GoodsAmount(46));
 
-            // A man enters by the boy pref; breaking the friendship takes him out first.
+            // A man enters by the boy pref and takes 小混混's place; breaking the friendship takes him out first.
+            UtilityFunc.AddFriend(1, "null");
+            UtilityFunc.FriendTeamWork(1, true);
             screen = s.Do("click View/Tip(Clone)/sureBtn", "click " + Detail + "enterTeamBtn");
             Assert.Equal(5, PlayerPrefs.GetInt("playerboyinteam"));
+            Assert.Equal(1, UtilityFunc.FriendByID(5).inTeam);
+            Assert.Equal(0, UtilityFunc.FriendByID(1).inTeam);
             Assert.Equal(0, PlayerPrefs.GetInt("playergirlinteam"));
             Assert.Contains("teamThreeImg <Images/Roles/role5m>", screen);
             s.Do(boy, "click " + Detail + "breakFriendBtn", "click View/Dialog(Clone)/rightBtn");
             Assert.Equal(0, PlayerPrefs.GetInt("playerboyinteam"));
             Assert.Null(UtilityFunc.FriendByID(5));
-            Assert.Null(UtilityFunc.FriendsAll());
+            Assert.Contains("enterTeamBtn [button] <Images/Btn/btn_enterTeam>", s.Do(boy));
         }
     }
 }

@@ -92,7 +92,11 @@ public class HomePanelTests
             screen = s.Do("click View/Dialog(Clone)/rightBtn");
             Assert.Contains("删除成功！", screen);
             Assert.DoesNotContain("Waiting(Clone)", screen);
+            Assert.DoesNotContain("SaveFile(Clone)", screen);
             Assert.False(File.Exists("herotxt1.txt"));
+            screen = s.Do("click View/Tip(Clone)/sureBtn", "click " + Config + "fileBtn");
+            Assert.Contains("createBtn", CellText(screen, 1));
+            Assert.DoesNotContain("enterJHBtn", CellText(screen, 1));
         }
     }
 
@@ -120,7 +124,7 @@ public class HomePanelTests
             // Deleting slot 1 empties its database; a new character there starts with none of it.
             SaveFiles(s);
             s.Do("click " + Cell + "1/delBtn", "click View/Dialog(Clone)/rightBtn", "click View/Tip(Clone)/sureBtn",
-                "click View/SaveFile(Clone)/closeBtn", "click " + Config + "fileBtn");
+                "click " + Config + "fileBtn");
             NewSlot(s, 1, "东方", "白");
             Assert.Null(UtilityFunc.FriendsAll());
             Assert.Equal(0, PlayerPrefs.GetInt("playergold"));
@@ -157,7 +161,10 @@ public class HomePanelTests
             Assert.DoesNotContain("addSNBtn", screen);
             Assert.Contains("eventTitle \"出师\"", s.Do("click " + Book + "nextBtn"));
 
-            Assert.Contains("Book(Clone)", s.Do("click " + Book + "closeBtn", "click Controller/homeBtn", "click Controller/bookBtn"));
+            // Home's book opens the same way, on the latest record.
+            screen = s.Do("click " + Book + "closeBtn", "click Controller/homeBtn", "click Controller/bookBtn");
+            Assert.Contains("eventTitle \"出师\"", screen);
+            Assert.Contains("eventTitle \"拜师\"", s.Do("click " + Book + "backBtn"));
         }
     }
 

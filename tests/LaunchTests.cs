@@ -72,7 +72,7 @@ public class LaunchTests
         }
     }
 
-    /// <summary>Also the store panel's job: it opens, and has no behaviour of its own.</summary>
+    /// <summary>Also the store panel's job: it opens and closes by its prefab's button.</summary>
     [Fact]
     public void HomeButtonsReachTheirScenesAndPanels()
     {
@@ -88,6 +88,9 @@ public class LaunchTests
             };
             foreach (string[] p in panels)
                 Assert.Contains("\n  " + p[1] + "\n", s.Do("click Controller/" + p[0]));
+            // The store's close button is the prefab's; the panel opens again as one.
+            Assert.DoesNotContain("Store(Clone)", s.Do("click View/Store(Clone)/closeBtn"));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(s.Do("click Controller/storeBtn"), "Store\\(Clone\\)"));
             string[][] scenes =
             {
                 new[] { "JHBtn", "Jianghu" }, new[] { "mapBtn", "Map" }, new[] { "friendBtn", "Friends" }, new[] { "wuBtn", "Wu" },

@@ -238,6 +238,7 @@ public class MapTests
             Assert.Contains("drop-down 0:木剑*, 1:粗布衣, 2:草帽", s.Do(G("")));
             Assert.Contains("goodsNameText \"粗布衣\"", s.Do("pick View/ChooseRect(Clone)/dropdown 1"));
             Assert.DoesNotContain("ChooseRect(Clone)", s.Do("click View/ChooseRect(Clone)/sureBtn"));
+            Assert.True(Marked(s, "兵器架"));
             Assert.Equal(1, Has(2));
             Assert.Equal(1, UtilityFunc.GoodsPlaceByID(9).done);
             s.Do(Close);
@@ -317,6 +318,9 @@ public class MapTests
             s.Do("click " + buy + "addNumBtn", "click " + buy + "addNumBtn");
             Assert.Contains("needNumText \"60铜钱\"", s.Screen);
             Assert.Contains("buyNumText \"2\"", s.Do("click " + buy + "reduceNumBtn"));
+            // The slider keeps to its range of 1 to 100.
+            Assert.Contains("needNumText \"2000铜钱\"", s.Do("slide " + buy + "buyNumSlider 150"));
+            Assert.Contains("buyNumText \"1\"", s.Do("slide " + buy + "buyNumSlider 0"));
             Assert.Contains("needNumText \"120铜钱\"", s.Do("slide " + buy + "buyNumSlider 6"));
             Assert.Contains("铜钱不足", s.Do("click " + buy + "buyBtn"));
             Assert.Equal(0, Has(46));

@@ -85,17 +85,21 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
 
-        float current;
+        float current, min, max = 1f;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public float minValue { get { return min; } set { min = value; this.value = current; } }
+        public float maxValue { get { return max; } set { max = value; this.value = current; } }
 
+        /// <summary>Kept within minValue and maxValue; a change is sent to onValueChanged.</summary>
         public float value
         {
             get { return current; }
             set
             {
-                if (value == current) return;
-                current = value;
-                onValueChanged.Invoke(value);
+                float v = System.Math.Min(System.Math.Max(value, min), max);
+                if (v == current) return;
+                current = v;
+                onValueChanged.Invoke(v);
             }
         }
     }
