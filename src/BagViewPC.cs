@@ -54,6 +54,11 @@ public class BagViewPC : MonoBehaviour {
                         content.anchoredPosition = new Vector2(0, (bagContentH - height) / 2);
                         content.sizeDelta = new Vector2(content.rect.width, height);
                         Debug.Log("anchoredPositionX:" + content.anchoredPosition.x + " content.anchoredPositionY:" + content.anchoredPosition.y);
+                } else {
+                        // A shorter list puts back the visible height that a longer one enlarged.
+                        RectTransform content = gameObject.transform.Find(contentPath).GetComponent<RectTransform>();
+                        content.anchoredPosition = new Vector2(0, 0);
+                        content.sizeDelta = new Vector2(content.rect.width, bagContentH);
                 }
                 for (int i = 0; i < goodsList.Count; i++) {
                         DbGoods dbGoods = goodsList[i];

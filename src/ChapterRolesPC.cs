@@ -29,15 +29,16 @@ public class ChapterRolesPC : MonoBehaviour,IPointerClickHandler
         int chapterId = PlayerPrefs.GetInt("playerTxdyChapter");
         int chapterLevel = PlayerPrefs.GetInt("playerTxdyChapterLevel");
 
-        // Only the saved chapter and later ones are gated. The stage at the saved level is
-        // highlighted, and higher stages are locked. Earlier chapters leave every stage open.
+        // Only the saved chapter and later ones are gated. In the saved chapter the stage at the
+        // saved level is highlighted and higher stages are locked; a later chapter is locked
+        // whole. Earlier chapters leave every stage open.
         if (chapterIds >= chapterId)
         {
-            if (level == chapterLevel)
+            if (level == chapterLevel && chapterIds == chapterId)
             {
                 bgImg.sprite = Resources.Load("Images/Bg/num_bg2", typeof(Sprite)) as Sprite;
             }
-            else if (level > chapterLevel)
+            else if (level > chapterLevel || chapterIds > chapterId)
             {
                 canFight = false;
                 bgImg.sprite = Resources.Load("Images/Bg/num_bg3", typeof(Sprite)) as Sprite;

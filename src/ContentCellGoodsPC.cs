@@ -229,6 +229,7 @@ public class ContentCellGoodsPC : MonoBehaviour
                     }
                 }
                 UtilityFunc.ChangeGoods(sortArr[getId],1);
+                haveGotGoods = true;
                 UtilityFunc.ShowGetGoodsView(sortArr[getId], 1);
                 break;
             case GoodsBtnType.GBTypeLabel:

@@ -426,8 +426,8 @@ public class FightingSC : MonoBehaviour
     /// Picks the next role on the same side to act. It takes the first role in list order that is
     /// alive and stands at a higher stand point than the one that just acted. List order follows
     /// stand points because AddRole adds roles in slot order. Each candidate scanned has its
-    /// poison, shield and sleep counters ticked down. A sleeping candidate is skipped after its
-    /// tick. When no role qualifies, the other side takes over.
+    /// shield and sleep counters ticked down; poison ticks when the role acts. A sleeping
+    /// candidate is skipped after its tick. When no role qualifies, the other side takes over.
     /// </summary>
     void NextRound(bool isEnemy, int preStandPosition)
     {
@@ -440,10 +440,6 @@ public class FightingSC : MonoBehaviour
             RoleFightingPC roleToMove = roleList[i];
             if (roleToMove.Hp > 0 && roleToMove.standPosition > preStandPosition)
             {
-                if (roleToMove.Druging > 0)
-                {
-                    roleToMove.Druging--;
-                }
                 if (roleToMove.Shield > 0)
                 {
                     roleToMove.Shield--;
@@ -479,10 +475,10 @@ public class FightingSC : MonoBehaviour
     }
 
     /// <summary>
-    /// Switches sides. It ticks the counters of the side that just finished, which is the players
-    /// when enemies come next. It then starts the new side from stand point 0 so every position
-    /// qualifies. fightRound counts these switches and sets the enemy skill cadence. The persistent
-    /// playerfightRound total rises by one on every switch.
+    /// Switches sides. The counters were ticked on each role's own turn, so none is ticked here.
+    /// It starts the new side from stand point 0 so every position qualifies. fightRound counts
+    /// these switches and sets the enemy skill cadence. The persistent playerfightRound total
+    /// rises by one on every switch.
     /// </summary>
     void ChangeTeamRound(bool isEnemyRound)
     {
@@ -492,18 +488,6 @@ public class FightingSC : MonoBehaviour
         for (int i = 0; i < roleList.Count; i++)
         {
             RoleFightingPC aRole = roleList[i];
-            if (aRole.Druging > 0)
-            {
-                aRole.Druging--;
-            }
-            if (aRole.Shield > 0)
-            {
-                aRole.Shield--;
-            }
-            if (aRole.Sleeping > 0)
-            {
-                aRole.Sleeping--;
-            }
             Debug.Log(aRole.name + ":role:" + aRole.Sleeping);
         }
         int totalFightRound = PlayerPrefs.GetInt("playerfightRound");

@@ -52,8 +52,8 @@ public class JianghuSC : MonoBehaviour
 		// 421.875.
 		float beCellH = beCellW * 300 / 768;
 		// The stored chapter index is zero-based, so index 2 with 300-high cells needs 3 × 310 =
-		// 930.
-		float contentBeH = (chapterIndex + 1) * (beCellH + beCellCG);
+		// 930. Only the 13 cells drawn below count.
+		float contentBeH = (Mathf.Min(chapterIndex, 12) + 1) * (beCellH + beCellCG);
 		//content 矫正
 		if (contentBeH > beDetH)
 		{

@@ -94,7 +94,7 @@ public class PlaceDetailPC : MonoBehaviour {
 
         joinBtn.onClick.AddListener(JoinCareer);
         occupyBtn.onClick.AddListener(AttackPlace);
-        storeBtn.onClick.AddListener(OpenStore);
+        storeBtn.onClick.AddListener(SureOpenStore);
 
         AboutStory();
         closeBtn.onClick.AddListener(() => { Destroy(this.gameObject); });

@@ -243,8 +243,9 @@ public class RoleFightingPC : MonoBehaviour {
 			RoleFightStatePC[] stateGifs = transform.GetComponentsInChildren<RoleFightStatePC> ();
 			foreach (RoleFightStatePC stateGif in stateGifs) {
 				if (stateGif.stateType == checkType) {
-					// Destroy takes effect at the end of the frame. A nonzero set in the same
-					// frame still finds this icon and adds no new one.
+					// Destroy takes effect at the end of the frame, so the icon is hidden now and a
+					// nonzero set in the same frame adds a new one.
+					stateGif.gameObject.SetActive (false);
 					Destroy (stateGif.gameObject);
 				}
 			}
@@ -290,10 +291,11 @@ public class RoleFightingPC : MonoBehaviour {
 	}
 	void MpChange(int newMp)
 	{
-		// At zero or below the bar is hidden instead of scaled.
+		// At zero or below the bar is hidden instead of scaled, and shown again above zero.
 		if (newMp <= 0) {
 			MPLine.gameObject.SetActive(false);
 		} else {
+			MPLine.gameObject.SetActive(true);
 			MPLine.localScale = new Vector3 (newMp*1.0f / originMp, 1, 1);
 		}
 	}

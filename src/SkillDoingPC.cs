@@ -18,7 +18,9 @@ public class SkillDoingPC : MonoBehaviour {
 		}
 		if (notInUseArr != null) {
 			//控制可滑动区域
-			float totalCellH = cellSize * notInUseArr.Length / 3;
+			// Rows of three, rounded up, counting the equipped skill's cell.
+			int cellCount = notInUseArr.Length + (usingSkillID >= 0 ? 1 : 0);
+			float totalCellH = cellSize * ((cellCount + 2) / 3);
 			if (totalCellH > basicContentH) {
 				contentRT.anchoredPosition = new Vector2 (0, (totalCellH - basicContentH) / 2);
 				contentRT.sizeDelta = new Vector2 (contentRT.rect.width, totalCellH);

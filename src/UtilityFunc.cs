@@ -1218,7 +1218,7 @@ public class UtilityFunc : MonoBehaviour
 		string[] perfAll = PrefKeyArr ();
 		for (int i = 0; i < perfAll.Length - 1; i+=2) {
 			string valueType = perfAll [i + 1];
-			string tempValue = valueType == "0" ? PlayerPrefs.GetInt (perfAll [i]).ToString () : PlayerPrefs.GetString (perfAll [i]);
+			string tempValue = valueType == "0" ? PlayerPrefs.GetInt (perfAll [i]).ToString () : PlayerPrefs.GetString (perfAll [i]).Replace ("\\", "\\\\").Replace ("\"", "\\\"");
 			if (valueType == "0" || (valueType == "1" && tempValue != string.Empty)) {
 				json += "{\"prefKey\":" + "\"" + perfAll [i] + "\",\"prefValue\":" +"\"" + tempValue +"\",\"valueType\":\""+ valueType + "\"},";
 			}
@@ -1264,6 +1264,7 @@ public class UtilityFunc : MonoBehaviour
 		dbAccess.DeleteContents ("friend");
 		dbAccess.DeleteContents ("record");
 		dbAccess.DeleteContents("goodsPlace");
+		dbAccess.CloseSqlConnection ();
 	}
 
 	/// <summary>

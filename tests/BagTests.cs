@@ -152,6 +152,16 @@ public class BagTests
             Assert.True(UtilityFunc.ChangeGoods(45, -2));
             Assert.Equal(0, UtilityFunc.GoodsAmount(45));
             Assert.DoesNotContain(UtilityFunc.GoodsAll(), g => g.ids == 45 || g.ids == 33);
+
+            // Five rows of equipment enlarge the content; one good after them takes it back to 440.
+            for (int id = 2; id <= 17; id++) UtilityFunc.ChangeGoods(id, 1);
+            UtilityFunc.ChangeGoods(45, 1);
+            RectTransform content = (RectTransform)GameObject.Find(Bag + "GoodsSV/Content").transform;
+            s.Do("click " + Bag + "typeEquipBtn");
+            Assert.Equal(550, content.sizeDelta.y);
+            s.Do("click " + Bag + "typeUtilityBtn");
+            Assert.Equal(440, content.sizeDelta.y);
+            Assert.Equal(0, content.anchoredPosition.y);
         }
     }
 }

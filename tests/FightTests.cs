@@ -161,10 +161,10 @@ public class FightTests
             Assert.DoesNotContain("gifSleep", screen);
             Assert.Equal(500, Role("role-1").Hp);
 
-            // Poison: 15% of 113 at once, and again on the poisoned one's turn.
+            // Poison: 15% of 113 at once, then again on each of the poisoned one's two turns.
             Assert.Contains("gifDrug", s.Do("click " + Panel + "skill4Btn"));
             Assert.Equal(111, Role("role2").Hp);
-            Assert.DoesNotContain("gifDrug", s.Do("wait 3.1"));
+            Assert.Contains("gifDrug", s.Do("wait 3.1"));
             Assert.Equal(95, Role("role2").Hp);
             Assert.Equal(477, Role("role-1").Hp);
 
@@ -174,14 +174,15 @@ public class FightTests
             Assert.DoesNotContain("FullScreenBg", screen);
             Assert.Equal(500, Role("role-1").Hp);
 
-            // The shield takes the next blow whole.
-            s.Do("wait 3.1");
+            // The shield takes the next blows whole, and lasts two of its bearer's turns.
+            Assert.DoesNotContain("gifDrug", s.Do("wait 3.1"));
+            Assert.Equal(79, Role("role2").Hp);
             Assert.Equal(477, Role("role-1").Hp);
             Assert.Contains("gifShield", s.Do("click " + Panel + "skill3Btn"));
             Assert.Equal(2, Role("role-1").Shield);
-            screen = s.Do("wait 3.1");
+            Assert.Contains("gifShield", s.Do("wait 3.1"));
             Assert.Equal(477, Role("role-1").Hp);
-            Assert.DoesNotContain("gifShield", screen);
+            Assert.Equal(1, Role("role-1").Shield);
 
             // 170 - 50 - 35 - 35 - 50 leaves nothing for a 35 skill: refused, the panel stays.
             Assert.Equal(0, Role("role-1").Mp);

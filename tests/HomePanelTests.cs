@@ -72,10 +72,12 @@ public class HomePanelTests
             SaveFiles(s);
             Assert.Contains("cancelBtn", s.Do("click " + Cell + "1/createBtn"));
             Assert.DoesNotContain("RoleSetting(Clone)", s.Do("click " + Form + "cancelBtn"));
-            NewSlot(s, 1, "任", "盈盈");
+            NewSlot(s, 1, "任", "盈\"盈\\");
             Assert.Equal(1, PlayerPrefs.GetInt("prefileindex"));
             string screen = SaveFiles(s);
             Assert.Contains("roleName \"令狐冲\"", CellText(screen, 0));
+            // A quote or backslash in a name is kept in the text save.
+            Assert.Contains("roleName \"任盈\"盈\\\"", CellText(screen, 1));
             Assert.Contains("enterJHBtn", CellText(screen, 0));
             Assert.DoesNotContain("enterJHBtn", CellText(screen, 1));
             Assert.Contains("createBtn", CellText(screen, 2));

@@ -173,8 +173,9 @@ public class MapTests
     [Fact]
     public void StoreCostsCanSellingTimesTenThousandCopper()
     {
-        using (Session s = Start())
+        using (Session s = new Session())
         {
+            s.NewCharacter("令狐", "冲", 1);
             Money(20199);
             Enter(s, "漕帮总舵");
             Assert.Contains("需要20000铜钱", s.Do(D("storeBtn")));
@@ -303,6 +304,7 @@ public class MapTests
             s.Do(Yes);
             Assert.Equal(0, Has(50));
             Assert.Equal(1, Has(42) + Has(44) + Has(53));
+            Assert.True(Marked(s, "宝箱"));
         }
     }
 

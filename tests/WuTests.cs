@@ -71,6 +71,12 @@ public class WuTests
             Assert.Contains("\"不可升级\"", screen);
             Assert.Contains("该武学已修炼至最高境界！", screen);
             Assert.Equal(6, UtilityFunc.PlayerSkillLevel(0));
+
+            // One skill in use and twelve others fill five rows of three: 700 high.
+            for (int id = 1; id <= 12; id++) UtilityFunc.AddSkill(id);
+            UtilityFunc.UseSkill(0, true);
+            s.Do("click View/SkillDetail(Clone)/closeBtn", "click Controller/skill1Btn");
+            Assert.Equal(700, ((RectTransform)GameObject.Find("View/SkillDoing(Clone)/contentRT").transform).sizeDelta.y);
         }
     }
 }

@@ -47,6 +47,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+        public static int Min(int a, int b) { return Math.Min(a, b); }
     }
 
     public static class Random
