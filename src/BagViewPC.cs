@@ -48,15 +48,14 @@ public class BagViewPC : MonoBehaviour {
                 Debug.Log("height:" + height);
                 // Only more than four rows (17 or more goods) exceed 440. For example, 5 rows give
                 // height 550 and a y offset of (440 - 550) / 2 = -55.
+                RectTransform content = gameObject.transform.Find(contentPath).GetComponent<RectTransform>();
                 if (height > bagContentH) {
                         Debug.Log("height:" + height);
-                        RectTransform content = gameObject.transform.Find(contentPath).GetComponent<RectTransform>();
                         content.anchoredPosition = new Vector2(0, (bagContentH - height) / 2);
                         content.sizeDelta = new Vector2(content.rect.width, height);
                         Debug.Log("anchoredPositionX:" + content.anchoredPosition.x + " content.anchoredPositionY:" + content.anchoredPosition.y);
                 } else {
                         // A shorter list puts back the visible height that a longer one enlarged.
-                        RectTransform content = gameObject.transform.Find(contentPath).GetComponent<RectTransform>();
                         content.anchoredPosition = new Vector2(0, 0);
                         content.sizeDelta = new Vector2(content.rect.width, bagContentH);
                 }
