@@ -84,8 +84,8 @@ public class UtilityFunc : MonoBehaviour
 	}
 
 	public static void ShowTip(string titleString, string contentString, Transform parentView){
-		Transform messageShowTrans = InitPrefab("Prefabs/Tip",parentView);
-		TipPC tipPC = messageShowTrans.GetComponent<TipPC> ();
+		Transform tipTrans = InitPrefab("Prefabs/Tip",parentView);
+		TipPC tipPC = tipTrans.GetComponent<TipPC> ();
 		tipPC.InitView (titleString, contentString);
 		PlayGameSound ("Sounds/dialog2");
 	}
@@ -120,8 +120,8 @@ public class UtilityFunc : MonoBehaviour
 		
 		GameObject dialogPrefab = (GameObject)Resources.Load("Prefabs/Dialog");
 		Transform dialogTransform = Instantiate(dialogPrefab.transform, new Vector3(0, 0, 0), Quaternion.identity, parent);
-		DialogPC guardCtrl = dialogTransform.GetComponent<DialogPC> ();
-		guardCtrl.InitView (titleString, contentString,delegate{
+		DialogPC dialogPC = dialogTransform.GetComponent<DialogPC> ();
+		dialogPC.InitView (titleString, contentString,delegate{
 			funcBtnMethod();
 		});
 		PlayGameSound ("Sounds/dialog2");
@@ -324,11 +324,11 @@ public class UtilityFunc : MonoBehaviour
 	public static string CareerLevelName(){
 		string careerLevelName = string.Empty;
 		CareerPlace preCareerPlace = FileC.instance.jsonCareerPlaceArr [PlayerPrefs.GetInt ("playercareerplace")];
-		string[] allSex = StringToStringArray (preCareerPlace.levelName);
-		Debug.Log ("a[0]:" + allSex [0]);
+		string[] levelNamesBySex = StringToStringArray (preCareerPlace.levelName);
+		Debug.Log ("a[0]:" + levelNamesBySex [0]);
 		string[] careerLevelNameArr;
-		if (allSex.Length > 1) {
-			careerLevelNameArr = PlayerPrefs.GetInt ("playersex") == 0 ? StringToStringArrayByComma(allSex [0]) : StringToStringArrayByComma(allSex [1]);
+		if (levelNamesBySex.Length > 1) {
+			careerLevelNameArr = PlayerPrefs.GetInt ("playersex") == 0 ? StringToStringArrayByComma(levelNamesBySex [0]) : StringToStringArrayByComma(levelNamesBySex [1]);
 		} else {
 			careerLevelNameArr = StringToStringArrayByComma (preCareerPlace.levelName);
 		}
@@ -344,9 +344,9 @@ public class UtilityFunc : MonoBehaviour
 	}
 
 	public static void WaitingView(string waitDes){
-		Transform preViewTrans = InitPrefab ("Prefabs/Waiting", TopViewTrans ());
-		WaitingPC preViewPc = preViewTrans.GetComponent<WaitingPC> ();
-		preViewPc.InitView (waitDes);
+		Transform waitingTrans = InitPrefab ("Prefabs/Waiting", TopViewTrans ());
+		WaitingPC waitingPC = waitingTrans.GetComponent<WaitingPC> ();
+		waitingPC.InitView (waitDes);
 	}
 
 	#endregion
@@ -429,7 +429,7 @@ public class UtilityFunc : MonoBehaviour
 		}
 		List<int> allList = UtilityFunc.EquipByStar (allStar);
 		int allRandomID = UnityEngine.Random.Range (0, allList.Count);
-		int allPre = allList [allRandomID];
+		int allLevelGoodsId = allList [allRandomID];
 		if (topLevel > 0 && topLevel <= 15) {
 			topStar= 0;
 		} else if (topLevel > 15 && topLevel <= 40) {
@@ -443,16 +443,16 @@ public class UtilityFunc : MonoBehaviour
 		}
 		List<int> topList = UtilityFunc.EquipByStar (topStar);
 		int topRandomID = UnityEngine.Random.Range (0, topList.Count);
-		int topPre = topList [topRandomID];
+		int topLevelGoodsId = topList [topRandomID];
 		// Random.Range with int bounds excludes the max, so this is 0 or 1.
-		allGoodsId = UnityEngine.Random.Range (0, 2) == 1 ? topPre : allPre;
+		allGoodsId = UnityEngine.Random.Range (0, 2) == 1 ? topLevelGoodsId : allLevelGoodsId;
 		return allGoodsId;
 	}
 
 	public static void ClearAddThing(){
-		GameObject[] modifys = GameObject.FindGameObjectsWithTag ("AddThing");
-		for (int i = 0; i < modifys.Length; i++) {
-			Destroy (modifys [i].gameObject);
+		GameObject[] addThings = GameObject.FindGameObjectsWithTag ("AddThing");
+		for (int i = 0; i < addThings.Length; i++) {
+			Destroy (addThings [i].gameObject);
 		}
 	}
 
@@ -460,11 +460,11 @@ public class UtilityFunc : MonoBehaviour
 		//dealDataLevelUp && update
 		int careerLevel = PlayerPrefs.GetInt ("playercareerlevel");
 		CareerPlace careerPlace = FileC.instance.jsonCareerPlaceArr [PlayerPrefs.GetInt ("playercareerplace")];
-		string[] allSex = StringToStringArray (careerPlace.levelName);
+		string[] levelNamesBySex = StringToStringArray (careerPlace.levelName);
 		// levelName holds either one comma list shared by both sexes, or two lists split by '；'
 		// with index 0 for playersex 0 and index 1 otherwise.
-		int realLevelIndex = allSex.Length == 1 ? 0 : PlayerPrefs.GetInt ("playersex") == 0 ? 0 : 1;
-		string[] careerLevelNameArr = StringToStringArrayByComma (allSex [realLevelIndex]);
+		int sexListIndex = levelNamesBySex.Length == 1 ? 0 : PlayerPrefs.GetInt ("playersex") == 0 ? 0 : 1;
+		string[] careerLevelNameArr = StringToStringArrayByComma (levelNamesBySex [sexListIndex]);
 		// The last entry of the sex-specific name list is the highest career level, so no
 		// experience is stored once it is reached.
 		if (careerLevel >= careerLevelNameArr.Length - 1) {
@@ -504,9 +504,9 @@ public class UtilityFunc : MonoBehaviour
 		// >= per step, so a multi-level overshoot can still spend an exact match.
 		if ((exp + addExp) > UpLevelNeedExp (preLevel)) {
 			int newExp;
-			int leveUpNum = LevelUpByExp (exp + addExp, preLevel, out newExp);
+			int levelUpNum = LevelUpByExp (exp + addExp, preLevel, out newExp);
 			// Levels past 200 are dropped, but newExp from LevelUpByExp is still stored.
-			int newLevel = (leveUpNum + preLevel) >= 200? 200 : (leveUpNum + preLevel);
+			int newLevel = (levelUpNum + preLevel) >= 200? 200 : (levelUpNum + preLevel);
 			PlayerPrefs.SetInt ("playerexp", newExp);
 			PlayerPrefs.SetInt ("playerlevel",newLevel );
 			isLevelUp = true;
@@ -530,13 +530,13 @@ public class UtilityFunc : MonoBehaviour
 		//return LevelUpNum
 		int levelUpNum = 0;
 		int leftExp = exp;
-		int PreLevel = preLevel;
+		int currentLevel = preLevel;
 		newExp = 0;
 		while (leftExp > 0) {
-			int needExp = UpLevelNeedExp (PreLevel);
+			int needExp = UpLevelNeedExp (currentLevel);
 			if (leftExp >= needExp) {
 				leftExp -= needExp;
-				PreLevel++;
+				currentLevel++;
 				levelUpNum++;
 			} else {
 				newExp = leftExp;
@@ -583,19 +583,19 @@ public class UtilityFunc : MonoBehaviour
 		Goods goodsRing = allGoods [PlayerPrefs.GetInt ("playerring")];
 		Goods goodsHat = allGoods [PlayerPrefs.GetInt ("playerhat")];
 		Goods goodsClothes = allGoods [PlayerPrefs.GetInt ("playerclothes")];
-		Goods goodsNacklace = allGoods [PlayerPrefs.GetInt ("playernacklace")];
+		Goods goodsNecklace = allGoods [PlayerPrefs.GetInt ("playernacklace")];
 		Goods goodsWeapon = allGoods [PlayerPrefs.GetInt ("playerweapon")];
 		Goods goodsAcc = allGoods [PlayerPrefs.GetInt ("playeracc")];
 
-		attack += goodsRing.attack + goodsHat.attack + goodsClothes.attack+ goodsNacklace.attack + goodsWeapon.attack + goodsAcc.attack;
-		defend += goodsRing.defend + goodsHat.defend + goodsClothes.defend+ goodsNacklace.defend + goodsWeapon.defend + goodsAcc.defend;
-		avoid += goodsRing.avoid + goodsHat.avoid + goodsClothes.avoid+ goodsNacklace.avoid + goodsWeapon.avoid + goodsAcc.avoid;
-		hitOk += goodsRing.hitOk + goodsHat.hitOk + goodsClothes.hitOk+ goodsNacklace.hitOk + goodsWeapon.hitOk + goodsAcc.hitOk;
-		drugOut += goodsRing.drugOut + goodsHat.drugOut + goodsClothes.drugOut+ goodsNacklace.drugOut + goodsWeapon.drugOut + goodsAcc.drugOut;
-		useDrug += goodsRing.useDrug + goodsHat.useDrug + goodsClothes.useDrug+ goodsNacklace.useDrug + goodsWeapon.useDrug + goodsAcc.useDrug;
-		luck += goodsRing.luck + goodsHat.luck + goodsClothes.luck+ goodsNacklace.luck + goodsWeapon.luck + goodsAcc.luck;
-		blood += goodsRing.blood + goodsHat.blood + goodsClothes.blood+ goodsNacklace.blood + goodsWeapon.blood + goodsAcc.blood;
-		rebound += goodsRing.rebound + goodsHat.rebound + goodsClothes.rebound+ goodsNacklace.rebound + goodsWeapon.rebound + goodsAcc.rebound;
+		attack += goodsRing.attack + goodsHat.attack + goodsClothes.attack+ goodsNecklace.attack + goodsWeapon.attack + goodsAcc.attack;
+		defend += goodsRing.defend + goodsHat.defend + goodsClothes.defend+ goodsNecklace.defend + goodsWeapon.defend + goodsAcc.defend;
+		avoid += goodsRing.avoid + goodsHat.avoid + goodsClothes.avoid+ goodsNecklace.avoid + goodsWeapon.avoid + goodsAcc.avoid;
+		hitOk += goodsRing.hitOk + goodsHat.hitOk + goodsClothes.hitOk+ goodsNecklace.hitOk + goodsWeapon.hitOk + goodsAcc.hitOk;
+		drugOut += goodsRing.drugOut + goodsHat.drugOut + goodsClothes.drugOut+ goodsNecklace.drugOut + goodsWeapon.drugOut + goodsAcc.drugOut;
+		useDrug += goodsRing.useDrug + goodsHat.useDrug + goodsClothes.useDrug+ goodsNecklace.useDrug + goodsWeapon.useDrug + goodsAcc.useDrug;
+		luck += goodsRing.luck + goodsHat.luck + goodsClothes.luck+ goodsNecklace.luck + goodsWeapon.luck + goodsAcc.luck;
+		blood += goodsRing.blood + goodsHat.blood + goodsClothes.blood+ goodsNecklace.blood + goodsWeapon.blood + goodsAcc.blood;
+		rebound += goodsRing.rebound + goodsHat.rebound + goodsClothes.rebound+ goodsNecklace.rebound + goodsWeapon.rebound + goodsAcc.rebound;
 
 
 
@@ -616,12 +616,12 @@ public class UtilityFunc : MonoBehaviour
 	/// Collects the children first so the index-based walk never runs alongside the destruction.
 	/// </summary>
 	public static void DeleteAllChildren(Transform parent){
-		List<Transform> clildTransAry = new List<Transform> ();
+		List<Transform> childTransList = new List<Transform> ();
 		for (int i = 0; i < parent.childCount; i++) {
-			clildTransAry.Add (parent.GetChild (i));
+			childTransList.Add (parent.GetChild (i));
 		}
-		for (int i = 0; i < clildTransAry.Count; i++) {
-			Destroy (clildTransAry [i].gameObject);
+		for (int i = 0; i < childTransList.Count; i++) {
+			Destroy (childTransList [i].gameObject);
 		}
 	}
 		
@@ -679,10 +679,10 @@ public class UtilityFunc : MonoBehaviour
 
 	public static void ShowAndAddRecord(string title, string content, string addSaying = ""){
 		AddRecord (title, content, addSaying);
-		Transform messageShowTrans = InitPrefab("Prefabs/Book",TopViewTrans());
-		BookPC messageShowPC = messageShowTrans.GetComponent<BookPC> ();
+		Transform bookTrans = InitPrefab("Prefabs/Book",TopViewTrans());
+		BookPC bookPC = bookTrans.GetComponent<BookPC> ();
 		// Relies on LatestRecord returning the row just inserted, which has the highest ids.
-		messageShowPC.InitView (LatestRecord().ids);
+		bookPC.InitView (LatestRecord().ids);
 	}
 
 	//转义后的SQL文本
@@ -698,16 +698,16 @@ public class UtilityFunc : MonoBehaviour
 	public static void AddRecord(string title, string content, string addSaying = ""){
 		DbAccess dbAccess = new DbAccess (PreDbPathName());
 		SqliteDataReader sqReader = dbAccess.ReadFullTable ("record");
-		int num = 0;
+		int recordCount = 0;
 		while (sqReader.Read ()) {
-			num++;
+			recordCount++;
 		}
 		// The year is spelled digit by digit, while month and day use the tens form, e.g. 12
 		// becomes 十二 and 31 becomes 三十一.
-		string realTime = "江湖录" + num + " " + NumToChineseSingleWord (System.DateTime.Now.Year) + "年" +
+		string realTime = "江湖录" + recordCount + " " + NumToChineseSingleWord (System.DateTime.Now.Year) + "年" +
 			NumToChineseInHundred (System.DateTime.Now.Month) + "月" +
 			NumToChineseInHundred (System.DateTime.Now.Day);
-		dbAccess.InsertInto ("record", new string[] { num.ToString (), "'" + realTime + "'", SqlText (title), SqlText (content), SqlText (addSaying) });
+		dbAccess.InsertInto ("record", new string[] { recordCount.ToString (), "'" + realTime + "'", SqlText (title), SqlText (content), SqlText (addSaying) });
 		dbAccess.CloseSqlConnection();
 	}
 
@@ -741,8 +741,8 @@ public class UtilityFunc : MonoBehaviour
 		string retStr = string.Empty;
 		string numStr = num.ToString ();
 		for (int i = 0; i < numStr.Length; i++) {
-			int numTemp = int.Parse(numStr.Substring (i, 1));
-			retStr += NumToChineseInTen (numTemp);
+			int digit = int.Parse(numStr.Substring (i, 1));
+			retStr += NumToChineseInTen (digit);
 		}
 		return retStr;
 	}
@@ -756,9 +756,9 @@ public class UtilityFunc : MonoBehaviour
 		if (num <= 10) {
 			ret = NumToChineseInTen (num);
 		} else if (num > 10 && num < 100) {
-			int remain = num % 10;
-			int ai = num / 10;
-			ret = (ai == 1 ? string.Empty : NumToChineseInTen (ai)) + "十" + (remain == 0 ? string.Empty : NumToChineseInTen (remain));
+			int ones = num % 10;
+			int tens = num / 10;
+			ret = (tens == 1 ? string.Empty : NumToChineseInTen (tens)) + "十" + (ones == 0 ? string.Empty : NumToChineseInTen (ones));
 		} 
 		return ret;
 	}
@@ -1078,7 +1078,7 @@ public class UtilityFunc : MonoBehaviour
 
 	// ! method for pointGoodsChange
 
-	public static void ChangePointGoods(PointGoodsType pointGoodsType,int GoodsNum){
+	public static void ChangePointGoods(PointGoodsType pointGoodsType,int changeNum){
 		string pointGoodsKey = string.Empty;
 		switch (pointGoodsType) {
 
@@ -1095,7 +1095,7 @@ public class UtilityFunc : MonoBehaviour
 			break;
 		}
 		int preNum = PlayerPrefs.GetInt (pointGoodsKey);
-		PlayerPrefs.SetInt (pointGoodsKey, preNum + GoodsNum);
+		PlayerPrefs.SetInt (pointGoodsKey, preNum + changeNum);
 		PlayerPrefs.Save ();
 	}
 
@@ -1172,20 +1172,20 @@ public class UtilityFunc : MonoBehaviour
 		return skill;
 	}
 
-	public static void UpSkillLevel(int SkillID){
+	public static void UpSkillLevel(int skillID){
 		DbAccess dbAccess = new DbAccess (PreDbPathName());
-		SqliteDataReader sqReader = dbAccess.SelectWhere ("skill", null, new string[]{ "ids" }, new string[]{ "=" }, new string[]{ SkillID.ToString() });
-		Skill skillTemp = FileC.instance.jsonSkillArr [SkillID];
+		SqliteDataReader sqReader = dbAccess.SelectWhere ("skill", null, new string[]{ "ids" }, new string[]{ "=" }, new string[]{ skillID.ToString() });
+		Skill skillTemp = FileC.instance.jsonSkillArr [skillID];
 		if (sqReader.Read ()) {
 			int preLevel = sqReader.GetInt32 (sqReader.GetOrdinal ("level"));
 			int newLevel = preLevel + 1;
-			dbAccess.UpdateWhere ("skill",new string[]{ "level" }, new string[]{ newLevel.ToString() }, new string[]{ "ids" }, new string[]{ "=" }, new string[]{ SkillID.ToString() });
+			dbAccess.UpdateWhere ("skill",new string[]{ "level" }, new string[]{ newLevel.ToString() }, new string[]{ "ids" }, new string[]{ "=" }, new string[]{ skillID.ToString() });
 		} else {
 			int type = (int)skillTemp.type;
 			int type2 = (int)skillTemp.type2;
 			// Column order of the skill table: ids, level, type, type2, star, use. A newly learned
 			// skill starts at level 1 and unequipped.
-			dbAccess.InsertInto ("skill", new string[]{ SkillID.ToString(), "1", type.ToString(), type2.ToString(), skillTemp.star.ToString(), "0" });
+			dbAccess.InsertInto ("skill", new string[]{ skillID.ToString(), "1", type.ToString(), type2.ToString(), skillTemp.star.ToString(), "0" });
 		}
 		dbAccess.CloseSqlConnection ();
 		// Only heart skills trigger a stat rebuild.
@@ -1197,11 +1197,11 @@ public class UtilityFunc : MonoBehaviour
 	/// <summary>
 	/// Only toggles skills already in the table; an unknown id is ignored.
 	/// </summary>
-	public static void UseSkill(int SkillID, bool use){
+	public static void UseSkill(int skillID, bool use){
 		DbAccess dbAccess = new DbAccess (PreDbPathName());
-		SqliteDataReader sqReader = dbAccess.SelectWhere ("skill", null, new string[]{ "ids" }, new string[]{ "=" }, new string[]{ SkillID.ToString() });
+		SqliteDataReader sqReader = dbAccess.SelectWhere ("skill", null, new string[]{ "ids" }, new string[]{ "=" }, new string[]{ skillID.ToString() });
 		if (sqReader.Read ()) {
-			dbAccess.UpdateWhere ("skill",new string[]{ "use" }, new string[]{ (use ? 1 : 0).ToString() }, new string[]{ "ids" }, new string[]{ "=" }, new string[]{ SkillID.ToString() });
+			dbAccess.UpdateWhere ("skill",new string[]{ "use" }, new string[]{ (use ? 1 : 0).ToString() }, new string[]{ "ids" }, new string[]{ "=" }, new string[]{ skillID.ToString() });
 		} 
 		dbAccess.CloseSqlConnection ();
 	}
@@ -1215,12 +1215,12 @@ public class UtilityFunc : MonoBehaviour
 	//因为是通过前后对应读取的，所以不会出现不一致的情况
 	private static string PrefAllJson(){
 		string json = "{\"version\":\""+ "1" +"\",\"content\":[";
-		string[] perfAll = PrefKeyArr ();
-		for (int i = 0; i < perfAll.Length - 1; i+=2) {
-			string valueType = perfAll [i + 1];
-			string tempValue = valueType == "0" ? PlayerPrefs.GetInt (perfAll [i]).ToString () : PlayerPrefs.GetString (perfAll [i]).Replace ("\\", "\\\\").Replace ("\"", "\\\"");
-			if (valueType == "0" || (valueType == "1" && tempValue != string.Empty)) {
-				json += "{\"prefKey\":" + "\"" + perfAll [i] + "\",\"prefValue\":" +"\"" + tempValue +"\",\"valueType\":\""+ valueType + "\"},";
+		string[] prefKeyTypes = PrefKeyArr ();
+		for (int i = 0; i < prefKeyTypes.Length - 1; i+=2) {
+			string valueType = prefKeyTypes [i + 1];
+			string prefValue = valueType == "0" ? PlayerPrefs.GetInt (prefKeyTypes [i]).ToString () : PlayerPrefs.GetString (prefKeyTypes [i]).Replace ("\\", "\\\\").Replace ("\"", "\\\"");
+			if (valueType == "0" || (valueType == "1" && prefValue != string.Empty)) {
+				json += "{\"prefKey\":" + "\"" + prefKeyTypes [i] + "\",\"prefValue\":" +"\"" + prefValue +"\",\"valueType\":\""+ valueType + "\"},";
 			}
 		}
 		// Removes the trailing comma of the last entry. At least one entry always exists because
@@ -1235,9 +1235,9 @@ public class UtilityFunc : MonoBehaviour
 	/// prefileindex are left in place.
 	/// </summary>
 	public static void DeletePlayerKey(){
-		string[] perfAll = PrefKeyArr ();
-		for (int i = 0; i < perfAll.Length - 1; i+=2) {
-			PlayerPrefs.DeleteKey (perfAll [i]);
+		string[] prefKeyTypes = PrefKeyArr ();
+		for (int i = 0; i < prefKeyTypes.Length - 1; i+=2) {
+			PlayerPrefs.DeleteKey (prefKeyTypes [i]);
 			Debug.Log ("delKey:" + i);
 		}
 	}
@@ -1295,13 +1295,13 @@ public class UtilityFunc : MonoBehaviour
 	/// DB_exist is a comma-separated list of slot indices, e.g. "0,2".
 	/// </summary>
 	private static void AddDbExist(int fileIndex){
-		string needAddIndex = PlayerPrefs.GetString ("DB_exist");
-		if (needAddIndex == string.Empty) {
-			needAddIndex += fileIndex;
+		string dbExistList = PlayerPrefs.GetString ("DB_exist");
+		if (dbExistList == string.Empty) {
+			dbExistList += fileIndex;
 		} else {
-			needAddIndex = needAddIndex + "," + fileIndex;
+			dbExistList = dbExistList + "," + fileIndex;
 		}
-		PlayerPrefs.SetString ("DB_exist", needAddIndex);
+		PlayerPrefs.SetString ("DB_exist", dbExistList);
 		PlayerPrefs.Save ();
 	}
 
@@ -1324,25 +1324,25 @@ public class UtilityFunc : MonoBehaviour
 
 	//db
 	public static string DbPathName(int playerFileIndex){
-		string dataP = "data source=herodb" + playerFileIndex + ".db";
+		string connectionString = "data source=herodb" + playerFileIndex + ".db";
 		if (Application.platform == RuntimePlatform.Android) {
-			dataP = "URI=file:" + Application.persistentDataPath + "/herodb" + playerFileIndex + ".db";
+			connectionString = "URI=file:" + Application.persistentDataPath + "/herodb" + playerFileIndex + ".db";
 		} else if (Application.platform == RuntimePlatform.IPhonePlayer) {
-			dataP = "data source=" + Application.persistentDataPath + "/herodb" + playerFileIndex + ".db";
+			connectionString = "data source=" + Application.persistentDataPath + "/herodb" + playerFileIndex + ".db";
 		} 
-		return dataP;
+		return connectionString;
 	}
 
 	//txt
 	public static string TxtPathName(int playerFileIndex){
-		string dataP = "herotxt" + playerFileIndex + ".txt";
+		string txtPath = "herotxt" + playerFileIndex + ".txt";
 		if (Application.platform == RuntimePlatform.Android) {
-			dataP = Application.persistentDataPath + "/herotxt" + playerFileIndex + ".txt";
+			txtPath = Application.persistentDataPath + "/herotxt" + playerFileIndex + ".txt";
 		} else if (Application.platform == RuntimePlatform.IPhonePlayer) {
-			dataP = Application.persistentDataPath + "/herotxt" + playerFileIndex + ".txt";
+			txtPath = Application.persistentDataPath + "/herotxt" + playerFileIndex + ".txt";
 		}
-		Debug.Log ("--------dbpath:" + dataP);
-		return dataP;
+		Debug.Log ("--------dbpath:" + txtPath);
+		return txtPath;
 	}
 
 	//preDbPathName
@@ -1581,69 +1581,69 @@ public class UtilityFunc : MonoBehaviour
 		if (friendLevel <= 0) {
 			return 0;
 		}
-		int rsultNum = 0;
+		int resultNum = 0;
 		switch (propType) {
 		case PropType.PropTypeHp:
 			//内力
-			rsultNum = friendLevel * 35 + potencial * friendLevel;
+			resultNum = friendLevel * 35 + potencial * friendLevel;
 			break;
 		case PropType.PropTypeMp:
 			//气血
-			rsultNum = friendLevel * (5 + potencial);
+			resultNum = friendLevel * (5 + potencial);
 			break;
 		case PropType.PropTypeAttack:
 			//伤害
-			rsultNum = friendLevel * (potencial + 1);
+			resultNum = friendLevel * (potencial + 1);
 			break;
 		case PropType.PropTypeDefend:
 			//防御
-			rsultNum = friendLevel * (potencial - 2 > 0 ? (potencial - 2) : 1);
+			resultNum = friendLevel * (potencial - 2 > 0 ? (potencial - 2) : 1);
 			break;
 		case PropType.PropTypeAvoid:
 			//闪避
-			rsultNum = friendLevel / 2 / (10 - potencial + 1);
+			resultNum = friendLevel / 2 / (10 - potencial + 1);
 			break;
 		case PropType.PropTypeHitOk:
 			//命中
-			rsultNum = friendLevel / 2 / (10 - potencial + 1);
+			resultNum = friendLevel / 2 / (10 - potencial + 1);
 			break;
 		case PropType.PropTypeDrugOut:
 			//御毒
-			rsultNum = friendLevel / 3 / (10 - potencial + 1);
+			resultNum = friendLevel / 3 / (10 - potencial + 1);
 			break;
 		case PropType.PropTypeUseDrug:
 			//带毒
-			rsultNum = friendLevel / 3 / (10 - potencial + 1);
+			resultNum = friendLevel / 3 / (10 - potencial + 1);
 			break;
 		case PropType.PropTypeLuck:
 			//幸运
-			rsultNum = friendLevel / 3 / (10 - potencial + 1);
+			resultNum = friendLevel / 3 / (10 - potencial + 1);
 			break;
 		case PropType.PropTypeBlood:
 			//吸血
-			rsultNum = friendLevel / 4 / (10 - potencial + 1);
+			resultNum = friendLevel / 4 / (10 - potencial + 1);
 			break;
 		case PropType.PropTypeRebound:
 			//反伤
-			rsultNum = friendLevel / 4 / (10 - potencial + 1);
+			resultNum = friendLevel / 4 / (10 - potencial + 1);
 			break;	
 		default:
 			break;
 		}
-		return rsultNum;
+		return resultNum;
 	}
 
 	/// <summary>
 	/// Each name gets a leading space. The role's character field must not be the "null" marker.
 	/// </summary>
 	public static string RoleCharacter(int roleID){
-		string chatacterName = string.Empty;
+		string characterNames = string.Empty;
 		Role roleTemp = FileC.instance.jsonRoleArr [roleID];
-		int[] character = StringToIntArray (roleTemp.character);
-		for (int i = 0; i < character.Length; i++) {
-			chatacterName += " " + FileC.instance.jsonCharacterArr [character [i]].name;
+		int[] characterIds = StringToIntArray (roleTemp.character);
+		for (int i = 0; i < characterIds.Length; i++) {
+			characterNames += " " + FileC.instance.jsonCharacterArr [characterIds [i]].name;
 		}
-		return chatacterName;
+		return characterNames;
 	}
 
 	//方法，连接数据库
@@ -1796,10 +1796,10 @@ public class UtilityFunc : MonoBehaviour
 		int level = 0;
 		int friendLevel = FriendLevel (friendID);
 		Role friend = FileC.instance.jsonRoleArr [friendID];
-		int[] sids = StringToIntArray (friend.skillList);
+		int[] skillIds = StringToIntArray (friend.skillList);
 		int index = 0;
-		for (int i = 0; i < sids.Length; i++) {
-			if (skillID == sids [i]) {
+		for (int i = 0; i < skillIds.Length; i++) {
+			if (skillID == skillIds [i]) {
 				index = i;
 				break;
 			}
