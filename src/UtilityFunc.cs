@@ -29,8 +29,7 @@ public class UtilityFunc : MonoBehaviour
 	public static Transform InitPrefab(string prefabPath,Transform parentTransform)
 	{
 		GameObject prefab = (GameObject)Resources.Load(prefabPath);
-		Transform newObject = (Transform)Instantiate (prefab.transform, parentTransform);
-		return newObject;
+		return Instantiate (prefab.transform, parentTransform);
 	}
 
 	public static void ShowMessage(string titleString,string contentString){
@@ -66,7 +65,7 @@ public class UtilityFunc : MonoBehaviour
 		
 		// instanciate label prefab
 		GameObject tipTextPrefab = (GameObject)Resources.Load("Prefabs/TimeTipNobg");
-		Transform showTrans = (Transform)Instantiate (tipTextPrefab.transform, GameObject.Find ("View").transform);
+		Transform showTrans = Instantiate (tipTextPrefab.transform, GameObject.Find ("View").transform);
 		Text showText = showTrans.GetComponent<Text> ();
 		showText.text = tipString;
 
@@ -99,7 +98,7 @@ public class UtilityFunc : MonoBehaviour
 		float stayTime = allTime * 0.6f;
 		// instanciate label prefab
 		GameObject tipTextPrefab = (GameObject)Resources.Load("Prefabs/TimeTip");
-		Transform showTrans = (Transform)Instantiate (tipTextPrefab.transform, GameObject.Find ("View").transform);
+		Transform showTrans = Instantiate (tipTextPrefab.transform, GameObject.Find ("View").transform);
 		Text showText = showTrans.GetComponent<Text> ();
 		showText.text = tipString;
 
@@ -130,9 +129,8 @@ public class UtilityFunc : MonoBehaviour
 	public static void PlayGameSound(string soundName){
 		if (BoolValueOfPref ("gamemusicon")) {
 			AudioSource aud = FileC.instance.gameSound;
-			string path = soundName;
 			Debug.Log ("playsound:" + soundName);
-			aud.clip = (AudioClip)Resources.Load (path,typeof(AudioClip));
+			aud.clip = (AudioClip)Resources.Load (soundName,typeof(AudioClip));
 			aud.loop = false;
 			aud.volume = 0.42f;
 			aud.Play ();
@@ -206,8 +204,7 @@ public class UtilityFunc : MonoBehaviour
 		if (stringValue == NullValueOfString () || stringValue == string.Empty) {
 			return null;
 		}
-		string[] eachIds = stringValue.Split('；');
-		return eachIds;
+		return stringValue.Split('；');
 	}
 		
 	//这里是“，” 而不是 “；”
@@ -215,8 +212,7 @@ public class UtilityFunc : MonoBehaviour
 		if (stringValue == NullValueOfString () || stringValue == string.Empty) {
 			return null;
 		}
-		string[] eachIds = stringValue.Split('，');
-		return eachIds;
+		return stringValue.Split('，');
 	}
 
 
@@ -322,7 +318,6 @@ public class UtilityFunc : MonoBehaviour
 	}
 
 	public static string CareerLevelName(){
-		string careerLevelName = string.Empty;
 		CareerPlace preCareerPlace = FileC.instance.jsonCareerPlaceArr [PlayerPrefs.GetInt ("playercareerplace")];
 		string[] levelNamesBySex = StringToStringArray (preCareerPlace.levelName);
 		Debug.Log ("a[0]:" + levelNamesBySex [0]);
@@ -339,8 +334,7 @@ public class UtilityFunc : MonoBehaviour
 		if (realLevel >= careerLevelNameArr.Length) {
 			realLevel = careerLevelNameArr.Length - 1;
 		}
-		careerLevelName = careerLevelNameArr [realLevel];
-		return careerLevelName;
+		return careerLevelNameArr [realLevel];
 	}
 
 	public static void WaitingView(string waitDes){
@@ -413,7 +407,6 @@ public class UtilityFunc : MonoBehaviour
 
 	//返回goodsID
 	public static int PrizeIDByEnemyData(int allLevel, int topLevel){
-		int allGoodsId = 1;
 		int allStar = 0;
 		int topStar = 0;
 		if (allLevel >= 1 && allLevel < 40) {
@@ -428,8 +421,7 @@ public class UtilityFunc : MonoBehaviour
 			allStar = 4;
 		}
 		List<int> allList = UtilityFunc.EquipByStar (allStar);
-		int allRandomID = UnityEngine.Random.Range (0, allList.Count);
-		int allLevelGoodsId = allList [allRandomID];
+		int allLevelGoodsId = allList [UnityEngine.Random.Range (0, allList.Count)];
 		if (topLevel > 0 && topLevel <= 15) {
 			topStar= 0;
 		} else if (topLevel > 15 && topLevel <= 40) {
@@ -442,11 +434,9 @@ public class UtilityFunc : MonoBehaviour
 			topStar = 4;
 		}
 		List<int> topList = UtilityFunc.EquipByStar (topStar);
-		int topRandomID = UnityEngine.Random.Range (0, topList.Count);
-		int topLevelGoodsId = topList [topRandomID];
+		int topLevelGoodsId = topList [UnityEngine.Random.Range (0, topList.Count)];
 		// Random.Range with int bounds excludes the max, so this is 0 or 1.
-		allGoodsId = UnityEngine.Random.Range (0, 2) == 1 ? topLevelGoodsId : allLevelGoodsId;
-		return allGoodsId;
+		return UnityEngine.Random.Range (0, 2) == 1 ? topLevelGoodsId : allLevelGoodsId;
 	}
 
 	public static void ClearAddThing(){
@@ -628,15 +618,14 @@ public class UtilityFunc : MonoBehaviour
 
 	public static void LevelUpGif(){
 		PlayGameSound ("Sounds/upgrade");
-		Transform bigGifTransform = InitPrefab ("Prefabs/BigGif",TopViewTrans());
+		InitPrefab ("Prefabs/BigGif",TopViewTrans());
 	}
 
 	/// <summary>
 	/// Screen width scaled to a 1024-pixel height; 1920×1080 gives about 1820.4.
 	/// </summary>
 	public static float RealScreenW(){
-		float realRatio = Screen.width * 1024f / Screen.height;
-		return realRatio;
+		return Screen.width * 1024f / Screen.height;
 	}
 		
 
@@ -1247,8 +1236,7 @@ public class UtilityFunc : MonoBehaviour
 	/// DeletePlayerKey step through it two at a time, so the length must stay even.
 	/// </summary>
 	private static string[] PrefKeyArr(){
-		string[] keyAllType = new string[] {"playerhp","0","playermp","0","playeracc","0","playerexp","0","playerhat","0","playersex","0","playerWXD","0","playerborn","0","playergold","0","playerlove","0","playerluck","0","playername","1","playerring","0","playeravoid","0","playerblood","0","playergroup","0","playerhitOk","0","playerhonor","0","playerlevel","0","playermoney","0","playerattack","0","playercareer","0","playerdefend","0","playerweapon","0","playerclothes","0","playerdrugOut","0","playerquitJH","0","playerrebound","0","playeruseDrug","0","playernacklace","0","playerownname","1","playerteamteamWork","0","playerboyinteam","0","playercareerexp","0","playerfightRound","0","playerfightTimes","0","playerstoryindex","0","playerfamilyname","1","playergirlinteam","0","playerTxdyChapter","0","playercareerlevel","0","playercareerplace","0","playerTxdyChapterLevel","0","playerbuffattackround","0","playerbuffdefendround","0","playerbuffattackpercent","0","playerbuffdefendpercent","0","playeranhaoprize","0"};
-		return keyAllType;
+		return new string[] {"playerhp","0","playermp","0","playeracc","0","playerexp","0","playerhat","0","playersex","0","playerWXD","0","playerborn","0","playergold","0","playerlove","0","playerluck","0","playername","1","playerring","0","playeravoid","0","playerblood","0","playergroup","0","playerhitOk","0","playerhonor","0","playerlevel","0","playermoney","0","playerattack","0","playercareer","0","playerdefend","0","playerweapon","0","playerclothes","0","playerdrugOut","0","playerquitJH","0","playerrebound","0","playeruseDrug","0","playernacklace","0","playerownname","1","playerteamteamWork","0","playerboyinteam","0","playercareerexp","0","playerfightRound","0","playerfightTimes","0","playerstoryindex","0","playerfamilyname","1","playergirlinteam","0","playerTxdyChapter","0","playercareerlevel","0","playercareerplace","0","playerTxdyChapterLevel","0","playerbuffattackround","0","playerbuffdefendround","0","playerbuffattackpercent","0","playerbuffdefendpercent","0","playeranhaoprize","0"};
 	}
 
 	public static void DeletePlayerTxtFile(int playerFileIndex){
@@ -1521,8 +1509,7 @@ public class UtilityFunc : MonoBehaviour
 		DbAccess dbAccess = new DbAccess (PreDbPathName());
 		SqliteDataReader sqReader = dbAccess.SelectWhere ("friend", null, new string[]{ "ids" }, new string[]{ "=" }, new string[]{ friendID.ToString() });
 		if (sqReader.Read ()) {
-			int resultInt = shouldInTeam ? 1 : 0;
-			dbAccess.UpdateInto ("friend", new string[]{ "inTeam" }, new string[]{ resultInt.ToString() }, "ids", friendID.ToString());
+			dbAccess.UpdateInto ("friend", new string[]{ "inTeam" }, new string[]{ (shouldInTeam ? 1 : 0).ToString() }, "ids", friendID.ToString());
 		} 
 		Role friendRole = FileC.instance.jsonRoleArr [friendID];
 		PlayerPrefs.SetInt (friendRole.sex == 0 ? "playerboyinteam" : "playergirlinteam", shouldInTeam ? friendID : 0);
@@ -1675,9 +1662,7 @@ public class UtilityFunc : MonoBehaviour
 	/// Example: level 3 needs 7.
 	/// </summary>
 	public static int UpFriendNeed(int preLevel){
-		int needNum = 0;
-		needNum = preLevel * 2 + 1;
-		return needNum;
+		return preLevel * 2 + 1;
 	}
 
 	public static bool AddFriend(int roleID,string nickName){
