@@ -190,7 +190,7 @@ public class UtilityFunc : MonoBehaviour
 		string resultStr = string.Empty;
 		for (int i = 0; i < splitArr.Length; i++) {
 			if (splitArr [i] == "sex") {
-				splitArr [i] = PlayerPrefs.GetInt ("playersex") == 0 ? "少侠" : "女侠";
+				splitArr [i] = PlayerPrefs.GetInt ("playersex") == WORDS.Value_sex_male ? "少侠" : "女侠";
 			}
 			resultStr += splitArr [i];
 		}
@@ -222,10 +222,10 @@ public class UtilityFunc : MonoBehaviour
 	/// </summary>
 	public static void SetBoolValueOfPref(string prefKey,bool boolValue){
 		if (boolValue) {
-			PlayerPrefs.SetInt (prefKey, 1);
+			PlayerPrefs.SetInt (prefKey, WORDS.Pref_Bool_True);
 		}
 		else{
-			PlayerPrefs.SetInt (prefKey, 0);
+			PlayerPrefs.SetInt (prefKey, WORDS.Pref_Bool_False);
 		}
 	}
 
@@ -233,7 +233,7 @@ public class UtilityFunc : MonoBehaviour
 	/// A missing key reads as 0, so the setting counts as off until set to exactly 1.
 	/// </summary>
 	public static bool BoolValueOfPref(string prefKey){
-		return PlayerPrefs.GetInt (prefKey) == 1;
+		return PlayerPrefs.GetInt (prefKey) == WORDS.Pref_Bool_True;
 	}
 
 	/// <summary>
@@ -299,8 +299,8 @@ public class UtilityFunc : MonoBehaviour
 		
 		// prePlace −2 is a 1v1 duel: only the player (−1) fights, and the remaining nine of the
 		// ten slots stay empty.
-		if (prePlace == -2) {
-			UtilityC.instance.playerTeam = new int[]{ -1, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
+		if (prePlace == WORDS.Preplace_Fight_1v1) {
+			UtilityC.instance.playerTeam = new int[]{ WORDS.Role_Player_ID, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
 		}else{
 			UtilityC.instance.UpdatePlayerTeam ();
 		}
@@ -314,7 +314,7 @@ public class UtilityFunc : MonoBehaviour
 	}
 
 	public static void Fight1V1(int enemyID){
-		GoToFight(new int[]{enemyID,0,0,0,0,0,0,0,0,0},-1,-2,-1,-1);
+		GoToFight(new int[]{enemyID,0,0,0,0,0,0,0,0,0},-1,WORDS.Preplace_Fight_1v1,-1,-1);
 	}
 
 	public static string CareerLevelName(){
@@ -323,7 +323,7 @@ public class UtilityFunc : MonoBehaviour
 		Debug.Log ("a[0]:" + levelNamesBySex [0]);
 		string[] careerLevelNameArr;
 		if (levelNamesBySex.Length > 1) {
-			careerLevelNameArr = PlayerPrefs.GetInt ("playersex") == 0 ? StringToStringArrayByComma(levelNamesBySex [0]) : StringToStringArrayByComma(levelNamesBySex [1]);
+			careerLevelNameArr = PlayerPrefs.GetInt ("playersex") == WORDS.Value_sex_male ? StringToStringArrayByComma(levelNamesBySex [0]) : StringToStringArrayByComma(levelNamesBySex [1]);
 		} else {
 			careerLevelNameArr = StringToStringArrayByComma (preCareerPlace.levelName);
 		}
@@ -393,11 +393,11 @@ public class UtilityFunc : MonoBehaviour
 
 	public static Sprite RoleSprite(int roleID){
 		// −1 is the player; career place 6 uses its own portrait whatever the sex.
-		if (roleID == -1) {
-			if (PlayerPrefs.GetInt ("playercareerplace") == 6) {
+		if (roleID == WORDS.Role_Player_ID) {
+			if (PlayerPrefs.GetInt ("playercareerplace") == WORDS.Career_place_shaolin) {
 				return Resources.Load<Sprite> ("Images/Roles/guangtou");
 			} else {
-				return Resources.Load<Sprite> (PlayerPrefs.GetInt ("playersex") == 0 ? "Images/Roles/male" : "Images/Roles/female");
+				return Resources.Load<Sprite> (PlayerPrefs.GetInt ("playersex") == WORDS.Value_sex_male ? "Images/Roles/male" : "Images/Roles/female");
 			}
 
 		} else {
@@ -453,7 +453,7 @@ public class UtilityFunc : MonoBehaviour
 		string[] levelNamesBySex = StringToStringArray (careerPlace.levelName);
 		// levelName holds either one comma list shared by both sexes, or two lists split by '；'
 		// with index 0 for playersex 0 and index 1 otherwise.
-		int sexListIndex = levelNamesBySex.Length == 1 ? 0 : PlayerPrefs.GetInt ("playersex") == 0 ? 0 : 1;
+		int sexListIndex = levelNamesBySex.Length == 1 ? 0 : PlayerPrefs.GetInt ("playersex") == WORDS.Value_sex_male ? 0 : 1;
 		string[] careerLevelNameArr = StringToStringArrayByComma (levelNamesBySex [sexListIndex]);
 		// The last entry of the sex-specific name list is the highest career level, so no
 		// experience is stored once it is reached.
@@ -484,7 +484,7 @@ public class UtilityFunc : MonoBehaviour
 	}
 
 	public static bool AddPlayerExp(int addExp){
-		if (PlayerPrefs.GetInt ("playerlevel") >= 200) {
+		if (PlayerPrefs.GetInt ("playerlevel") >= WORDS.Top_role_level) {
 			return false;
 		}
 		int exp = PlayerPrefs.GetInt ("playerexp");
@@ -496,7 +496,7 @@ public class UtilityFunc : MonoBehaviour
 			int newExp;
 			int levelUpNum = LevelUpByExp (exp + addExp, preLevel, out newExp);
 			// Levels past 200 are dropped, but newExp from LevelUpByExp is still stored.
-			int newLevel = (levelUpNum + preLevel) >= 200? 200 : (levelUpNum + preLevel);
+			int newLevel = (levelUpNum + preLevel) >= WORDS.Top_role_level? WORDS.Top_role_level : (levelUpNum + preLevel);
 			PlayerPrefs.SetInt ("playerexp", newExp);
 			PlayerPrefs.SetInt ("playerlevel",newLevel );
 			isLevelUp = true;
@@ -625,7 +625,7 @@ public class UtilityFunc : MonoBehaviour
 	/// Screen width scaled to a 1024-pixel height; 1920×1080 gives about 1820.4.
 	/// </summary>
 	public static float RealScreenW(){
-		return Screen.width * 1024f / Screen.height;
+		return Screen.width * WORDS.standarHeight / Screen.height;
 	}
 		
 
@@ -992,7 +992,7 @@ public class UtilityFunc : MonoBehaviour
 		if (goods.type == GoodsType.GoodsTypeEquip) {
 			// Equipment price comes from star, not from the table: star 2 sells for 150 and buys
 			// for 300.
-			goodsPrice = (goods.star + 1) * 50;
+			goodsPrice = (goods.star + 1) * WORDS.Equip_perStar_price;
 		} else {
 			goodsPrice = goods.price;
 		}
@@ -1003,7 +1003,7 @@ public class UtilityFunc : MonoBehaviour
 		int goodsPrice = 0;
 		Goods goods = FileC.instance.jsonGoodsArr [goodsIds];
 		if (goods.type == GoodsType.GoodsTypeEquip) {
-			goodsPrice = (goods.star + 1) * 50 * 2;
+			goodsPrice = (goods.star + 1) * WORDS.Equip_perStar_price * 2;
 		} else {
 			goodsPrice = goods.price;
 		}
@@ -1385,7 +1385,7 @@ public class UtilityFunc : MonoBehaviour
 		} else {
 			// A place first touched by a level-up starts at level 1. When it is first opened or
 			// occupied it starts at level 0 instead.
-			dbAccess.InsertInto ("place", new string[]{ placeIds.ToString(), 0.ToString(), 0.ToString(), "1"});
+			dbAccess.InsertInto ("place", new string[]{ placeIds.ToString(), WORDS.Place_Open_store_no.ToString(), WORDS.Place_occupy_no.ToString(), "1"});
 		}
 		dbAccess.CloseSqlConnection ();
 	}
@@ -1395,9 +1395,9 @@ public class UtilityFunc : MonoBehaviour
 		SqliteDataReader sqReader = dbAccess.SelectWhere ("place", null, new string[]{ "ids" }, new string[]{ "=" }, new string[]{ placeIds.ToString() });
 		Place placeTemp = FileC.instance.jsonPlaceArr [placeIds];
 		if (sqReader.Read ()) {
-			dbAccess.UpdateInto ("place", new string[]{ "openStore" }, new string[]{ 1.ToString() }, "ids", placeIds.ToString());
+			dbAccess.UpdateInto ("place", new string[]{ "openStore" }, new string[]{ WORDS.Place_Open_store_ok.ToString() }, "ids", placeIds.ToString());
 		} else {
-			dbAccess.InsertInto ("place", new string[]{ placeIds.ToString(), 1.ToString(), 0.ToString(), "0"});
+			dbAccess.InsertInto ("place", new string[]{ placeIds.ToString(), WORDS.Place_Open_store_ok.ToString(), WORDS.Place_occupy_no.ToString(), "0"});
 		}
 		dbAccess.CloseSqlConnection ();
 	}
@@ -1407,9 +1407,9 @@ public class UtilityFunc : MonoBehaviour
 		SqliteDataReader sqReader = dbAccess.SelectWhere ("place", null, new string[]{ "ids" }, new string[]{ "=" }, new string[]{ placeIds.ToString() });
 		Place placeTemp = FileC.instance.jsonPlaceArr [placeIds];
 		if (sqReader.Read ()) {
-			dbAccess.UpdateInto ("place", new string[]{ "occupy" }, new string[]{ 1.ToString() }, "ids", placeIds.ToString());
+			dbAccess.UpdateInto ("place", new string[]{ "occupy" }, new string[]{ WORDS.Place_occupy_ok.ToString() }, "ids", placeIds.ToString());
 		} else {
-			dbAccess.InsertInto ("place", new string[]{ placeIds.ToString(), 0.ToString(), 1.ToString() , "0"});
+			dbAccess.InsertInto ("place", new string[]{ placeIds.ToString(), WORDS.Place_Open_store_no.ToString(), WORDS.Place_occupy_ok.ToString() , "0"});
 		}
 		dbAccess.CloseSqlConnection ();
 	}
@@ -1512,7 +1512,7 @@ public class UtilityFunc : MonoBehaviour
 			dbAccess.UpdateInto ("friend", new string[]{ "inTeam" }, new string[]{ (shouldInTeam ? 1 : 0).ToString() }, "ids", friendID.ToString());
 		} 
 		Role friendRole = FileC.instance.jsonRoleArr [friendID];
-		PlayerPrefs.SetInt (friendRole.sex == 0 ? "playerboyinteam" : "playergirlinteam", shouldInTeam ? friendID : 0);
+		PlayerPrefs.SetInt (friendRole.sex == WORDS.Value_sex_male ? "playerboyinteam" : "playergirlinteam", shouldInTeam ? friendID : WORDS.Value_none_inTeam);
 		PlayerPrefs.Save ();
 		dbAccess.CloseSqlConnection ();
 	}
@@ -1588,31 +1588,31 @@ public class UtilityFunc : MonoBehaviour
 			break;
 		case PropType.PropTypeAvoid:
 			//闪避
-			resultNum = friendLevel / 2 / (10 - potencial + 1);
+			resultNum = friendLevel / 2 / (WORDS.Top_potencial - potencial + 1);
 			break;
 		case PropType.PropTypeHitOk:
 			//命中
-			resultNum = friendLevel / 2 / (10 - potencial + 1);
+			resultNum = friendLevel / 2 / (WORDS.Top_potencial - potencial + 1);
 			break;
 		case PropType.PropTypeDrugOut:
 			//御毒
-			resultNum = friendLevel / 3 / (10 - potencial + 1);
+			resultNum = friendLevel / 3 / (WORDS.Top_potencial - potencial + 1);
 			break;
 		case PropType.PropTypeUseDrug:
 			//带毒
-			resultNum = friendLevel / 3 / (10 - potencial + 1);
+			resultNum = friendLevel / 3 / (WORDS.Top_potencial - potencial + 1);
 			break;
 		case PropType.PropTypeLuck:
 			//幸运
-			resultNum = friendLevel / 3 / (10 - potencial + 1);
+			resultNum = friendLevel / 3 / (WORDS.Top_potencial - potencial + 1);
 			break;
 		case PropType.PropTypeBlood:
 			//吸血
-			resultNum = friendLevel / 4 / (10 - potencial + 1);
+			resultNum = friendLevel / 4 / (WORDS.Top_potencial - potencial + 1);
 			break;
 		case PropType.PropTypeRebound:
 			//反伤
-			resultNum = friendLevel / 4 / (10 - potencial + 1);
+			resultNum = friendLevel / 4 / (WORDS.Top_potencial - potencial + 1);
 			break;	
 		default:
 			break;
@@ -1676,7 +1676,7 @@ public class UtilityFunc : MonoBehaviour
 		} else {
 			// Column order of the friend table: ids, nickName, level, inTeam, state, fightRound.
 			// New friends start at level 1, out of the team.
-			dbAccess.InsertInto ("friend", new string[] { roleID.ToString(), SqlText (nickName), 1.ToString(), 0.ToString(), 0.ToString(), 0.ToString() });
+			dbAccess.InsertInto ("friend", new string[] { roleID.ToString(), SqlText (nickName), 1.ToString(), WORDS.Value_none_inTeam.ToString(), 0.ToString(), 0.ToString() });
 		}
 		dbAccess.CloseSqlConnection();
 		return isOk;
@@ -1792,16 +1792,16 @@ public class UtilityFunc : MonoBehaviour
 		// The skill's position in the role's skillList lowers its level by one per slot. An id
 		// that isn't in the list is treated as position 0. Example: friend level 35 and position 2
 		// give 3 − 2 + 1 = 2. The result is capped at 10 but has no lower bound.
-		level = friendLevel / 10 - index + 1;
-		if (level > 10) {
-			level = 10;
+		level = friendLevel / WORDS.Friend_upSkill_Levels - index + 1;
+		if (level > WORDS.Top_skill_level) {
+			level = WORDS.Top_skill_level;
 		}
 		return level;
 	}
 
 	public static int EnemySkillLevel(int enemyID, int skillID){
 		int level = 0;
-		int maxLevel = 10;
+		int maxLevel = WORDS.Top_skill_level;
 		int everyLevel = 20;
 		Role enemy = FileC.instance.jsonRoleArr [enemyID];
 		// Example: enemy level 90 gives 90 / 20 + 2 = 6, capped at 10.
