@@ -57,7 +57,7 @@ public class ChapterDetailPC : MonoBehaviour
     /// Sweeps need a fully cleared chapter: one before the saved chapter, or the saved chapter with
     /// its saved level at or past the stage count.
     /// </summary>
-    void SaoDang (int num)
+    void SaoDang (int saoDangTimes)
     {
         if (hadPressSaodang)
         {
@@ -76,7 +76,7 @@ public class ChapterDetailPC : MonoBehaviour
             return;
         }
         // 150 per sweep is the same price shown in snText. For example, 50 sweeps cost 7500 coins.
-        int moneyNeed = 150 * num;
+        int moneyNeed = 150 * saoDangTimes;
         int money = PlayerPrefs.GetInt("playermoney");
         if (money >= moneyNeed)
         {
@@ -85,7 +85,7 @@ public class ChapterDetailPC : MonoBehaviour
             // Coins are deducted before the result view opens.
             Transform saodangResultTrans = UtilityFunc.InitPrefab("Prefabs/SaoDangResult", UtilityFunc.TopViewTrans());
             SaoDangResultPC saodangResult = saodangResultTrans.GetComponent<SaoDangResultPC>();
-            saodangResult.InitView(num, ids);
+            saodangResult.InitView(saoDangTimes, ids);
             hadPressSaodang = false;
         }
         else
@@ -108,8 +108,8 @@ public class ChapterDetailPC : MonoBehaviour
         {
             int[] teamArr = UtilityFunc.StringToIntArray(enemyTeamArr[i]);
             GameObject prefab = Resources.Load("Prefabs/ChapterRoles") as GameObject;
-            Transform csTran = Instantiate(prefab.transform, svContent);
-            ChapterRolesPC chapterRolesPC = csTran.GetComponent<ChapterRolesPC>();
+            Transform chapterRolesTrans = Instantiate(prefab.transform, svContent);
+            ChapterRolesPC chapterRolesPC = chapterRolesTrans.GetComponent<ChapterRolesPC>();
             chapterRolesPC.InitView(ids,i,teamArr);
         }
     }

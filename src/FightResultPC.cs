@@ -35,7 +35,7 @@ public class FightResultPC : MonoBehaviour
                          int money,
                          int exp,
                          int wxd,
-                         int hornor,
+                         int honor,
                          string extraString,
                          BtnDoing doNextLevel,
                          bool isFight1v1)
@@ -43,7 +43,7 @@ public class FightResultPC : MonoBehaviour
         goldText.text   = gold.ToString();
         moneyText.text  = money.ToString();
         expText.text    = exp.ToString();
-        honorText.text  = hornor.ToString();
+        honorText.text  = honor.ToString();
         wxdText.text    = wxd.ToString();
         extraText.text  = extraString;
 
@@ -143,7 +143,7 @@ public class FightResultPC : MonoBehaviour
         int[] characters  = UtilityFunc.StringToIntArray(roleRes.character);
         // The reward sign and size come from the first character trait; the saying uses a random
         // trait.
-        Character c   = FileC.instance.jsonCharacterArr[characters[0]];
+        Character firstCharacter   = FileC.instance.jsonCharacterArr[characters[0]];
 
         // img
         friendImg.sprite = UtilityFunc.RoleSprite(friendID);
@@ -156,7 +156,7 @@ public class FightResultPC : MonoBehaviour
         {
             // fightGet 2 gives 0..499 money; fightGet -1 gives 0 down to -99, so a win can cost
             // money.
-            getNum = (c.fightGet >= 0) ? UnityEngine.Random.Range(0, c.fightGet * 200 + 100) : -UnityEngine.Random.Range(0, -c.fightGet * 50 + 50);
+            getNum = (firstCharacter.fightGet >= 0) ? UnityEngine.Random.Range(0, firstCharacter.fightGet * 200 + 100) : -UnityEngine.Random.Range(0, -firstCharacter.fightGet * 50 + 50);
             friendGetImg.sprite = UtilityFunc.UtilitySprite("money");
             friendGetNumText.text = getNum > 0 ? "+" + getNum : getNum.ToString();
             friendSayingText.text = UnityEngine.Random.Range(0, 3) == 1 ? "胜了！" : FileC.instance.jsonCharacterArr[sayingIndex].winSaying;
@@ -166,9 +166,9 @@ public class FightResultPC : MonoBehaviour
         {
             // On a loss a non-negative fightGet gives one item (46 or 47 by sex), a negative one
             // costs money, e.g. -2 gives -50.
-            getNum = (c.fightGet >= 0) ? 1 : 25 * c.fightGet;
+            getNum = (firstCharacter.fightGet >= 0) ? 1 : 25 * firstCharacter.fightGet;
 
-            if (c.fightGet >= 0)
+            if (firstCharacter.fightGet >= 0)
             {
                 int goodsID = (roleRes.sex == 0) ? 46 : 47;
                 friendGetImg.sprite = UtilityFunc.GoodsSprite(goodsID);

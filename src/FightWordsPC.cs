@@ -15,18 +15,18 @@ public class FightWordsPC : MonoBehaviour
         skillName.text = FileC.instance.jsonSkillArr[skillID].name;
         
         // Fade in 20%, hold 50%, fade out 20% of a round, so it is gone at 90% of the round.
-        float intervalTime  = oneRoundTime * 0.2f;
+        float fadeInTime    = oneRoundTime * 0.2f;
         float pauseTime     = oneRoundTime * 0.5f;
-        float coverTime     = oneRoundTime * 0.2f;
+        float fadeOutTime   = oneRoundTime * 0.2f;
 
         Sequence sequence = DOTween.Sequence();    
 
         // From() starts at alpha 0 and fades in to the current alpha.
-        sequence.Append(skillName.DOFade(0, intervalTime).From());
-        sequence.Join(bgImage.DOFade(0, intervalTime).From());
+        sequence.Append(skillName.DOFade(0, fadeInTime).From());
+        sequence.Join(bgImage.DOFade(0, fadeInTime).From());
         sequence.AppendInterval(pauseTime);
-        sequence.Append(skillName.DOFade(0, coverTime));
-        sequence.Join(bgImage.DOFade(0, coverTime));
+        sequence.Append(skillName.DOFade(0, fadeOutTime));
+        sequence.Join(bgImage.DOFade(0, fadeOutTime));
         sequence.AppendCallback(delegate
         {
             Destroy(this.gameObject);

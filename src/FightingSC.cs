@@ -77,8 +77,8 @@ public class FightingSC : MonoBehaviour
             Debug.Log("人物ID溢出");
             return;
         }
-        GameObject roleProfab = Resources.Load<GameObject>("Prefabs/RoleFighting");
-        Transform roleTrans = Instantiate(roleProfab.transform, RoleStandPlace(standPoint, isEnemy),
+        GameObject rolePrefab = Resources.Load<GameObject>("Prefabs/RoleFighting");
+        Transform roleTrans = Instantiate(rolePrefab.transform, RoleStandPlace(standPoint, isEnemy),
             Quaternion.identity, fightPlace);
         roleTrans.gameObject.name = "role" + roleID;
         RoleFightingPC roleFightingPc = roleTrans.GetComponent<RoleFightingPC>();
@@ -105,28 +105,28 @@ public class FightingSC : MonoBehaviour
     Vector3 RoleStandPlace(int standPoint, bool isEnemy)
     {
         float realScreenW = UtilityFunc.RealScreenW();
-        float x = realScreenW / 5;
+        float columnStep = realScreenW / 5;
         float roleX = 0f;
         float roleY = 0f;
-        int i = (standPoint - 1) / 5;
-        float roleSpaceX = 50f;
+        int row = (standPoint - 1) / 5;
+        float rowGapY = 50f;
         if (standPoint == 2 || standPoint == 7)
         {
-            roleX = -x;
+            roleX = -columnStep;
         }
         if (standPoint == 3 || standPoint == 8)
         {
-            roleX = x;
+            roleX = columnStep;
         }
         if (standPoint == 4 || standPoint == 9)
         {
-            roleX = -2 * x;
+            roleX = -2 * columnStep;
         }
         if (standPoint == 5 || standPoint == 10)
         {
-            roleX = 2 * x;
+            roleX = 2 * columnStep;
         }
-        roleY = 206f + 100f * i + roleSpaceX * i;
+        roleY = 206f + 100f * row + rowGapY * row;
         if (!isEnemy)
         {
             roleY = -roleY;
@@ -190,7 +190,7 @@ public class FightingSC : MonoBehaviour
     void KnowTheDefendRole(bool isPlayerRound)
     {
         int attackRoleStandP = attackRole.standPosition;
-        bool isSpecial = false;
+        bool foundFacingRole = false;
         Debug.Log("FightingSC:standPosition:" + attackRoleStandP);
         Debug.Log("FightingSC:Length:" + UtilityC.instance.enemyTeam.Length);
         if (isPlayerRound)
@@ -202,11 +202,11 @@ public class FightingSC : MonoBehaviour
                     if (enemiesList[i].standPosition == attackRoleStandP && enemiesList[i].Hp>0)
                     {
                         defendRole = enemiesList[i];
-                        isSpecial = true;
+                        foundFacingRole = true;
                         break;
                     }
                 }
-                if (!isSpecial)
+                if (!foundFacingRole)
                 {
                     defendRole = AliveRole(enemiesList);
                 }
@@ -226,11 +226,11 @@ public class FightingSC : MonoBehaviour
                     {
                         defendRole = playersList[i];
                         Debug.Log(defendRole.name);
-                        isSpecial = true;
+                        foundFacingRole = true;
                         break;
                     }
                 }
-                if (!isSpecial)
+                if (!foundFacingRole)
                 {
                     defendRole = AliveRole(playersList);
                 }
@@ -431,7 +431,7 @@ public class FightingSC : MonoBehaviour
     /// </summary>
     void NextRound(bool isEnemy, int preStandPosition)
     {
-        bool enemyCanMove = false;
+        bool roleCanMove = false;
         int roleIndex = 0;
         Debug.Log("Next round：" + fightRound);
         List<RoleFightingPC> roleList = isEnemy ? enemiesList : playersList;
@@ -451,12 +451,12 @@ public class FightingSC : MonoBehaviour
                 else
                 {
                     roleIndex = i;
-                    enemyCanMove = true;
+                    roleCanMove = true;
                     break;
                 }
             }
         }
-        if (enemyCanMove)
+        if (roleCanMove)
         {
             if (isEnemy)
             {
@@ -532,37 +532,37 @@ public class FightingSC : MonoBehaviour
         {
             Place place = FileC.instance.jsonPlaceArr[UtilityC.instance.prePlace];
             DbPlace dbPlace = UtilityFunc.PlaceByID(UtilityC.instance.prePlace);
-            string evenString = UtilityFunc.MonthAndDayByChinese() + ",";
+            string eventString = UtilityFunc.MonthAndDayByChinese() + ",";
             int girlID = PlayerPrefs.GetInt("playergirlinteam");
             int boyID = PlayerPrefs.GetInt("playerboyinteam");
             if (girlID == 0 && boyID == 0)
             {
-                evenString += "你单枪匹马，";
+                eventString += "你单枪匹马，";
             }
             else
             {
-                evenString += "你携好友" + (girlID == 0 ? string.Empty : FileC.instance.jsonRoleArr[girlID].name + ",") +
+                eventString += "你携好友" + (girlID == 0 ? string.Empty : FileC.instance.jsonRoleArr[girlID].name + ",") +
                               (boyID == 0 ? string.Empty : FileC.instance.jsonRoleArr[boyID].name + ",");
             }
             if (dbPlace.level == 1)
             {
-                evenString += "第一次";
+                eventString += "第一次";
             }
             else if (dbPlace.level == 3)
             {
-                evenString += "第三次";
+                eventString += "第三次";
             }
-            string plaaceName = FileC.instance.jsonPlaceArr[UtilityC.instance.prePlace].name;
-            evenString += "去攻打" + plaaceName + (isWin ? "成功." : "失败.");
+            string placeName = FileC.instance.jsonPlaceArr[UtilityC.instance.prePlace].name;
+            eventString += "去攻打" + placeName + (isWin ? "成功." : "失败.");
             if (dbPlace.level == 1)
             {
-                evenString += isWin ? "从此," + plaaceName + "臣服于你。" : "从此你与" + plaaceName + "结下梁子。";
+                eventString += isWin ? "从此," + placeName + "臣服于你。" : "从此你与" + placeName + "结下梁子。";
             }
             else if (dbPlace.level == 3)
             {
-                evenString += isWin ? plaaceName + "不得不臣服于你。" : "而且" + plaaceName + "与你结下深仇大恨。";
+                eventString += isWin ? placeName + "不得不臣服于你。" : "而且" + placeName + "与你结下深仇大恨。";
             }
-            UtilityFunc.ShowAndAddRecord("攻打" + plaaceName, evenString, string.Empty);
+            UtilityFunc.ShowAndAddRecord("攻打" + placeName, eventString, string.Empty);
         }
     }
 
@@ -578,8 +578,8 @@ public class FightingSC : MonoBehaviour
         PlayerPrefs.SetInt("playerfightTimes", fightTimes);
         int playerLuck = PlayerPrefs.GetInt("playerluck");
         int totalExp = 0;
-        int totalCoin = 0;
-        int totalRmb = 0;
+        int totalWxd = 0;
+        int totalMoney = 0;
         string honorWords = string.Empty;
         int rongYu = 0;
         int maxLevel = 0;
@@ -603,7 +603,7 @@ public class FightingSC : MonoBehaviour
                 rongYu = -100;
                 UtilityFunc.ChangeHonor(rongYu);
             }
-            resultPc.InitView(false, getGold, totalRmb, totalExp, totalCoin, rongYu, honorWords,
+            resultPc.InitView(false, getGold, totalMoney, totalExp, totalWxd, rongYu, honorWords,
                 NextLevel, UtilityC.instance.prePlace==-2);
             if (UtilityC.instance.prePlace > 0 && UtilityC.instance.preBtnGoods<0)
             {
@@ -624,8 +624,8 @@ public class FightingSC : MonoBehaviour
         {
             int enemyLevel = FileC.instance.jsonRoleArr[enemiesList[i].ids].level;
             totalExp += enemyLevel * 10;
-            totalCoin += UnityEngine.Random.Range(15, 25);
-            totalRmb += enemyLevel * UnityEngine.Random.Range(2, 5);
+            totalWxd += UnityEngine.Random.Range(15, 25);
+            totalMoney += enemyLevel * UnityEngine.Random.Range(2, 5);
             Debug.Log("ids:" + enemiesList[i].ids + " level:" + enemyLevel + " exp:" + totalExp);
             totalLevel += enemyLevel;
             if (enemyLevel > maxLevel)
@@ -633,8 +633,8 @@ public class FightingSC : MonoBehaviour
                 maxLevel = enemyLevel;
             }
         }
-        UtilityFunc.ChangePointGoods(PointGoodsType.PointGoodsMoney, totalRmb);
-        UtilityFunc.ChangePointGoods(PointGoodsType.PointGoodsWXD, totalCoin);
+        UtilityFunc.ChangePointGoods(PointGoodsType.PointGoodsMoney, totalMoney);
+        UtilityFunc.ChangePointGoods(PointGoodsType.PointGoodsWXD, totalWxd);
         UtilityFunc.ChangePointGoods(PointGoodsType.PointGoodsGold, getGold);
         Debug.Log("2");
         // Yielded turns count for at most 10. The honour below is totalLevel*2*(yields+1), so
@@ -662,7 +662,7 @@ public class FightingSC : MonoBehaviour
         honorWords = CareerExpForWin(totalLevel / 10) + honorWords;
         Transform winDlgTrans = UtilityFunc.InitPrefab("Prefabs/FightResult", fightPlace);
         FightResultPC winResultPc = winDlgTrans.GetComponent<FightResultPC>();
-        winResultPc.InitView(isEnemyDead, getGold, totalRmb, totalExp, totalCoin, rongYu, honorWords,
+        winResultPc.InitView(isEnemyDead, getGold, totalMoney, totalExp, totalWxd, rongYu, honorWords,
             NextLevel,UtilityC.instance.prePlace==-2);
         Debug.Log("5");
         // Random.Range(0, 5) == 1 gives a one-in-five chance of this extra item.
@@ -983,10 +983,10 @@ public class FightingSC : MonoBehaviour
                 List<RoleFightingPC> roles = new List<RoleFightingPC>();
                 roles.Add(playersList[i]);
                 GameObject fab = Resources.Load<GameObject>("Prefabs/RoleChoose");
-                Transform thisRole = Instantiate(fab.transform,
+                Transform roleChooseTrans = Instantiate(fab.transform,
                     new Vector3(playersList[i].transform.position.x,playersList[i].transform.position.y), Quaternion.identity, bgTrans);
-                RoleChoosePC rolec = thisRole.GetComponent<RoleChoosePC>();
-                rolec.btn.onClick.AddListener(() =>
+                RoleChoosePC roleChoosePC = roleChooseTrans.GetComponent<RoleChoosePC>();
+                roleChoosePC.btn.onClick.AddListener(() =>
                 {
                     SkillWork(skillID,roles);
                     Destroy(bgTrans.gameObject);
@@ -1102,7 +1102,7 @@ public class FightingSC : MonoBehaviour
         {
             return 0;
         }
-        int addDHp = 0;
+        int damage = 0;
         int attackerAttack = attacker.Attack;
         int defenderDefend = defender.Defend;
         int extraHP = (int) (attackerAttack * 0.1f) + (int) Mathf.Sqrt(attackerAttack);
@@ -1114,26 +1114,26 @@ public class FightingSC : MonoBehaviour
         {
             chaChaP = extraPercent*(attackerAttack - defenderDefend);
         }
-        addDHp = (int) (chaChaP + chaP) + extraHP;
+        damage = (int) (chaChaP + chaP) + extraHP;
         if (defender.reduceAttackedHP>0)
         {
-            addDHp = (int) (addDHp * ((100 - defender.reduceAttackedHP) / 100f));
+            damage = (int) (damage * ((100 - defender.reduceAttackedHP) / 100f));
         }
-        if (addDHp < 0)
+        if (damage < 0)
         {
-            addDHp = 1;
+            damage = 1;
         }
-        return addDHp;
+        return damage;
     }
 
     /// <summary>
     /// Cost is star*10 + level*5 + 10, plus the skill's own mp when that is positive. Example: mp
     /// 20, star 2, level 3 gives 65.
     /// </summary>
-    int MpNeed(int skillIds)
+    int MpNeed(int skillID)
     {
-        int level = SkillLevel(skillIds);
-        Skill skill = FileC.instance.jsonSkillArr[skillIds];
+        int level = SkillLevel(skillID);
+        Skill skill = FileC.instance.jsonSkillArr[skillID];
         int mp= 0;
         if (skill.mp > 0)
         {
@@ -1401,11 +1401,11 @@ public class FightingSC : MonoBehaviour
 
         for (int i = 0; i < beSkilledRoles.Count; i++)
         {
-            Vector3 role2Position = beSkilledRoles[i].gameObject.transform.position;
-            GifImage(gifType, role2Position,fightPlace, skillID);
+            Vector3 targetPosition = beSkilledRoles[i].gameObject.transform.position;
+            GifImage(gifType, targetPosition,fightPlace, skillID);
             beSkilledRoles[i].transform.DOPath(new Vector3[]
             {
-                new Vector3(role2Position.x, role2Position.y + offsetY), role2Position
+                new Vector3(targetPosition.x, targetPosition.y + offsetY), targetPosition
             }, 0.5f, PathType.Linear, PathMode.Full3D);
         }
         attackRole.transform.DOPath(new Vector3[]
@@ -1434,11 +1434,11 @@ public class FightingSC : MonoBehaviour
         GifTypeSkillToMate
     }
 
-    void GifImage(GifType type, Vector3 position,Transform parent,int preIndex=0)
+    void GifImage(GifType type, Vector3 position,Transform parent,int skillID=0)
     {
-        GameObject gifTrans = Resources.Load<GameObject>("Prefabs/GifImage");
-        Transform aGifTrans = Instantiate(gifTrans.transform, position, Quaternion.identity, parent);
-        Image image = aGifTrans.GetComponent<Image>();
+        GameObject gifFab = Resources.Load<GameObject>("Prefabs/GifImage");
+        Transform gifTrans = Instantiate(gifFab.transform, position, Quaternion.identity, parent);
+        Image image = gifTrans.GetComponent<Image>();
         int amount = 1;
         string preString = string.Empty;
         switch (type)

@@ -187,31 +187,31 @@ public class RoleFightingPC : MonoBehaviour {
 			rebound = PlayerPrefs.GetInt("playerrebound");
 
 		} else {
-			Role playerR = FileC.instance.jsonRoleArr[roleID];
+			Role roleData = FileC.instance.jsonRoleArr[roleID];
 			type =  (isEnemy)? RoleType.RoleTyeEnemy:RoleType.RoleTyeFriend;
 			if (!isEnemy) {
-				DbFriend dbf = UtilityFunc.FriendByID (roleID);
+				DbFriend dbFriend = UtilityFunc.FriendByID (roleID);
 				// A nickname stored as the text "null" keeps the table name.
-				if (dbf.nickName != "null") {
-					roleName.text = dbf.nickName;
+				if (dbFriend.nickName != "null") {
+					roleName.text = dbFriend.nickName;
 				}
 			}
 
-			sex = playerR.sex;
-			group = playerR.group;
-			skillList = UtilityFunc.StringToIntArray (playerR.skillList);
+			sex = roleData.sex;
+			group = roleData.group;
+			skillList = UtilityFunc.StringToIntArray (roleData.skillList);
 			int friendLevel =  (isEnemy)?0:UtilityFunc.FriendLevel(roleID);
-			originHP = (isEnemy)?playerR.hp:UtilityFunc.FriendLevelAddProp(friendLevel,playerR.potential,PropType.PropTypeHp);
-			originMp = (isEnemy)?playerR.mp:UtilityFunc.FriendLevelAddProp(friendLevel,playerR.potential,PropType.PropTypeMp);
-			originAttack=(isEnemy)?playerR.attack:UtilityFunc.FriendLevelAddProp(friendLevel,playerR.potential,PropType.PropTypeAttack);
-			originDefend=(isEnemy)?playerR.defend:UtilityFunc.FriendLevelAddProp(friendLevel,playerR.potential,PropType.PropTypeDefend);
-			avoid = (isEnemy)?playerR.avoid:UtilityFunc.FriendLevelAddProp(friendLevel,playerR.potential,PropType.PropTypeAvoid);
-			hitOk =(isEnemy)?playerR.hitOk:UtilityFunc.FriendLevelAddProp(friendLevel,playerR.potential,PropType.PropTypeHitOk);
-			drugOut = (isEnemy)?playerR.drugOut:UtilityFunc.FriendLevelAddProp(friendLevel,playerR.potential,PropType.PropTypeDrugOut);
-			useDrug = (isEnemy)?playerR.useDrug:UtilityFunc.FriendLevelAddProp(friendLevel,playerR.potential,PropType.PropTypeUseDrug);
-			luck = (isEnemy)?playerR.luck:UtilityFunc.FriendLevelAddProp(friendLevel,playerR.potential,PropType.PropTypeLuck);
-			blood = (isEnemy)?playerR.blood:UtilityFunc.FriendLevelAddProp(friendLevel,playerR.potential,PropType.PropTypeBlood);
-			rebound = (isEnemy)?playerR.rebound:UtilityFunc.FriendLevelAddProp(friendLevel,playerR.potential,PropType.PropTypeRebound);
+			originHP = (isEnemy)?roleData.hp:UtilityFunc.FriendLevelAddProp(friendLevel,roleData.potential,PropType.PropTypeHp);
+			originMp = (isEnemy)?roleData.mp:UtilityFunc.FriendLevelAddProp(friendLevel,roleData.potential,PropType.PropTypeMp);
+			originAttack=(isEnemy)?roleData.attack:UtilityFunc.FriendLevelAddProp(friendLevel,roleData.potential,PropType.PropTypeAttack);
+			originDefend=(isEnemy)?roleData.defend:UtilityFunc.FriendLevelAddProp(friendLevel,roleData.potential,PropType.PropTypeDefend);
+			avoid = (isEnemy)?roleData.avoid:UtilityFunc.FriendLevelAddProp(friendLevel,roleData.potential,PropType.PropTypeAvoid);
+			hitOk =(isEnemy)?roleData.hitOk:UtilityFunc.FriendLevelAddProp(friendLevel,roleData.potential,PropType.PropTypeHitOk);
+			drugOut = (isEnemy)?roleData.drugOut:UtilityFunc.FriendLevelAddProp(friendLevel,roleData.potential,PropType.PropTypeDrugOut);
+			useDrug = (isEnemy)?roleData.useDrug:UtilityFunc.FriendLevelAddProp(friendLevel,roleData.potential,PropType.PropTypeUseDrug);
+			luck = (isEnemy)?roleData.luck:UtilityFunc.FriendLevelAddProp(friendLevel,roleData.potential,PropType.PropTypeLuck);
+			blood = (isEnemy)?roleData.blood:UtilityFunc.FriendLevelAddProp(friendLevel,roleData.potential,PropType.PropTypeBlood);
+			rebound = (isEnemy)?roleData.rebound:UtilityFunc.FriendLevelAddProp(friendLevel,roleData.potential,PropType.PropTypeRebound);
 		}
 		// Hp and Mp go through their setters so the bars get scaled. Attack and defend are written
 		// to the backing fields, which skips the icon checks.
@@ -226,14 +226,14 @@ public class RoleFightingPC : MonoBehaviour {
 	/// </summary>
 	void CheckStateNoRound(AddStateType checkType)
 	{
-		bool havaObject = false;
+		bool hasStateIcon = false;
 		RoleFightStatePC[] stateGifs = transform.GetComponentsInChildren<RoleFightStatePC> ();
 		foreach (RoleFightStatePC stateGif in stateGifs) {
 			if (stateGif.stateType == checkType) {
-				havaObject = true;
+				hasStateIcon = true;
 			}
 		}
-		if (!havaObject) {
+		if (!hasStateIcon) {
 			AddState (checkType);
 		}
 	}
@@ -250,14 +250,14 @@ public class RoleFightingPC : MonoBehaviour {
 				}
 			}
 		} else {
-			bool havaObject = false;
+			bool hasStateIcon = false;
 			RoleFightStatePC[] stateGifs = transform.GetComponentsInChildren<RoleFightStatePC> ();
 			foreach (RoleFightStatePC stateGif in stateGifs) {
 				if (stateGif.stateType == checkType) {
-					havaObject = true;
+					hasStateIcon = true;
 				}
 			}
-			if (!havaObject) {
+			if (!hasStateIcon) {
 				AddState (checkType);
 			}
 		}
@@ -268,8 +268,8 @@ public class RoleFightingPC : MonoBehaviour {
 		if (!gameObject.activeSelf) {
 			return;
 		}
-		Transform card = UtilityFunc.InitPrefab("Prefabs/RoleFightState",this.gameObject.transform);
-		RoleFightStatePC rolefightState = card.GetComponent<RoleFightStatePC> ();
+		Transform stateTrans = UtilityFunc.InitPrefab("Prefabs/RoleFightState",this.gameObject.transform);
+		RoleFightStatePC rolefightState = stateTrans.GetComponent<RoleFightStatePC> ();
 		//传入攻击者造成的状态
 		rolefightState.InitView(addStateType);
 	}

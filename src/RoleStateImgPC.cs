@@ -73,8 +73,8 @@ public class RoleStateImgPC : MonoBehaviour {
 	}
 	public void InitImageView(string imgString)
 	{
-		Image iimmgg = transform.GetComponent<Image> ();
-		iimmgg.sprite = Resources.Load ("Images/Gif/"+imgString,typeof(Sprite)) as Sprite;
+		Image image = transform.GetComponent<Image> ();
+		image.sprite = Resources.Load ("Images/Gif/"+imgString,typeof(Sprite)) as Sprite;
 	}
 
 	void InitGifImage(string preString,int imageAmount)
@@ -82,8 +82,8 @@ public class RoleStateImgPC : MonoBehaviour {
 		if (imageAmount <= 1) {
 			InitImageView (preString);
 		} else {
-			Image iimmgg = transform.GetComponent<Image>();
-			StartCoroutine (ChangeImage (iimmgg, 0, imageAmount, preString));      
+			Image image = transform.GetComponent<Image>();
+			StartCoroutine (ChangeImage (image, 0, imageAmount, preString));      
 		} 
 	}
 	/// <summary>

@@ -37,9 +37,9 @@ public class SaoDangResultPC : MonoBehaviour {
 		int exp = 1;
 
 		for (int i = 0; i < fighters.Length; i++) {
-			int[] kk = UtilityFunc.StringToIntArray (fighters [i]);
-			for (int ii = 0; ii < kk.Length; ii++) {
-				Role person = FileC.instance.jsonRoleArr [kk [ii]];
+			int[] fighterIDs = UtilityFunc.StringToIntArray (fighters [i]);
+			for (int ii = 0; ii < fighterIDs.Length; ii++) {
+				Role person = FileC.instance.jsonRoleArr [fighterIDs [ii]];
 
 				exp += 10 * person.level / 2;
 				wxd += person.level / 10;
@@ -51,18 +51,18 @@ public class SaoDangResultPC : MonoBehaviour {
 		exp = exp * saoDangTimes / 10;
 		// The integer Random.Range excludes its max. For 30 sweeps, Range(1,10) gives 1 to 9, plus
 		// floor(sqrt 30) = 5, so 6 to 14.
-		int fidNum = UnityEngine.Random.Range (1, saoDangTimes / 3) + (int)Mathf.Sqrt (saoDangTimes);
-		int fwdNum = UnityEngine.Random.Range (1, saoDangTimes / 3) + (int)Mathf.Sqrt (saoDangTimes);
-		// fwdNum goes to good 46 and is shown in winNumText. fidNum goes to good 47 and is shown
-		// in flowerNumText.
-		UtilityFunc.ChangeGoods (46, fwdNum);
-		UtilityFunc.ChangeGoods (47, fidNum);
+		int flowerNum = UnityEngine.Random.Range (1, saoDangTimes / 3) + (int)Mathf.Sqrt (saoDangTimes);
+		int wineNum = UnityEngine.Random.Range (1, saoDangTimes / 3) + (int)Mathf.Sqrt (saoDangTimes);
+		// wineNum goes to good 46 and is shown in winNumText. flowerNum goes to good 47 and is
+		// shown in flowerNumText.
+		UtilityFunc.ChangeGoods (46, wineNum);
+		UtilityFunc.ChangeGoods (47, flowerNum);
 		UtilityFunc.AddPlayerExp (exp);
 		UtilityFunc.ChangePointGoods (PointGoodsType.PointGoodsWXD,wxd);
 			
 		// Item counts per star 0 to 4, indexed by Goods.star, so a star above 4 would index out of
 		// range.
-		List<int> mlist = new List<int>(){0,0,0,0,0};
+		List<int> countByStar = new List<int>(){0,0,0,0,0};
 			
 		int randomID0 = -1;
 		int randomID1 = -1;
@@ -102,38 +102,38 @@ public class SaoDangResultPC : MonoBehaviour {
 			
 			string prizeWord = string.Empty;
 			if (randomID0 >= 0) {
-				Goods g = FileC.instance.jsonGoodsArr [randomID0];
+				Goods prizeGoods = FileC.instance.jsonGoodsArr [randomID0];
 				// Amount is sweeps/10 plus Range(1, floor sqrt). For 30 sweeps that is 3 plus 1 to
 				// 4, so 4 to 7. The same item drawn twice is granted twice.
 				int prizeNum = saoDangTimes / 10 + UnityEngine.Random.Range (1, (int)Mathf.Sqrt (saoDangTimes));
-				mlist [g.star] += prizeNum;
+				countByStar [prizeGoods.star] += prizeNum;
 				UtilityFunc.ChangeGoods (randomID0,prizeNum);
 			}
 
 			if (randomID1 >= 0) {
-				Goods g = FileC.instance.jsonGoodsArr [randomID1];
+				Goods prizeGoods = FileC.instance.jsonGoodsArr [randomID1];
 				int prizeNum = saoDangTimes / 10 + UnityEngine.Random.Range (1, (int)Mathf.Sqrt (saoDangTimes));
-				mlist [g.star] += prizeNum;
+				countByStar [prizeGoods.star] += prizeNum;
 				UtilityFunc.ChangeGoods (randomID1,prizeNum);
 			}
 			if (randomID2 >= 0) {
-				Goods g  = FileC.instance.jsonGoodsArr [randomID2];
+				Goods prizeGoods  = FileC.instance.jsonGoodsArr [randomID2];
 				int prizeNum = saoDangTimes / 10 + UnityEngine.Random.Range (1, (int)Mathf.Sqrt (saoDangTimes));
-				mlist [g.star] += prizeNum;
+				countByStar [prizeGoods.star] += prizeNum;
 				UtilityFunc.ChangeGoods (randomID2,prizeNum);
 			}
 			// Lists only the tiers that received items, in star order.
-			for (int i = 0; i < mlist.Count; i++) {
-				if (mlist [i] > 0) {
-					prizeWord += StarEquipName (i) + mlist [i] + "件；";
+			for (int i = 0; i < countByStar.Count; i++) {
+				if (countByStar [i] > 0) {
+					prizeWord += StarEquipName (i) + countByStar [i] + "件；";
 				}
 			}
 
 
 
 		titleText.text = saoDangTimes + "次扫荡完成！";
-		flowerNumText.text = fidNum.ToString ();
-		winNumText.text = fwdNum.ToString ();
+		flowerNumText.text = flowerNum.ToString ();
+		winNumText.text = wineNum.ToString ();
 		wxdText.text = wxd.ToString ();
 		expText.text = exp.ToString ();
 		prizeText.text = prizeWord;
@@ -181,20 +181,20 @@ public class SaoDangResultPC : MonoBehaviour {
 		int shuxue3num = 0;
 		int shuxue4num = 0;
 
-		int playerOpen = 0;
+		int groupLevelSum = 0;
 		int topLevel = 0;
 		//获取敌方人物总数量
 		string[] fighters = UtilityFunc.StringToStringArray (tiaozhan.fighters);
 		for (int i = 0; i < fighters.Length; i++) {
-			int[] kk = UtilityFunc.StringToIntArray (fighters [i]);
-			for (int ii = 0; ii < kk.Length; ii++) {
-				Role person = FileC.instance.jsonRoleArr [kk [ii]];
+			int[] fighterIDs = UtilityFunc.StringToIntArray (fighters [i]);
+			for (int ii = 0; ii < fighterIDs.Length; ii++) {
+				Role person = FileC.instance.jsonRoleArr [fighterIDs [ii]];
 
 				exp += 10 * person.level;
 				wxd += person.level;
 				fidNum += person.level / 20;
 				fwdNum += person.level / 20;
-				playerOpen += person.level;
+				groupLevelSum += person.level;
 				if (person.level > topLevel) {
 					topLevel = person.level;
 				}
@@ -202,7 +202,7 @@ public class SaoDangResultPC : MonoBehaviour {
 
 			for (int to = 0; to < saoDangTimes; to++) {
 				if (UnityEngine.Random.Range (0, 3) == 1) {
-					int id = UtilityFunc.PrizeIDByEnemyData (playerOpen, topLevel);
+					int id = UtilityFunc.PrizeIDByEnemyData (groupLevelSum, topLevel);
 					UtilityFunc.ChangeGoods (id, 1);
 					switch (FileC.instance.jsonGoodsArr [id].star) {
 					case 0:
@@ -225,23 +225,23 @@ public class SaoDangResultPC : MonoBehaviour {
 
 			}
 			// Reset so the next group draws from its own level sum and top level.
-			playerOpen = 0;
+			groupLevelSum = 0;
 			topLevel = 0;
 
 		}
 
-		// flower goes to good 47 and win to good 46, the same goods as in GoodsByChapter.
+		// flower goes to good 47 and wine to good 46, the same goods as in GoodsByChapter.
 		int flower = UnityEngine.Random.Range (0, fidNum / 2) + UnityEngine.Random.Range (1, saoDangTimes);
-		int win = UnityEngine.Random.Range (0, fwdNum / 2) + UnityEngine.Random.Range (1, saoDangTimes);
+		int wine = UnityEngine.Random.Range (0, fwdNum / 2) + UnityEngine.Random.Range (1, saoDangTimes);
 		int wxdNum = wxd*saoDangTimes/4;
 		int expPlus = exp*saoDangTimes/3;
 
 		UtilityFunc.ChangeGoods(47,flower);
-		UtilityFunc.ChangeGoods(46,win);
+		UtilityFunc.ChangeGoods(46,wine);
 		UtilityFunc.ChangePointGoods (PointGoodsType.PointGoodsWXD,wxdNum);
 
 		flowerNumText.text = flower.ToString();
-		winNumText.text = win.ToString();
+		winNumText.text = wine.ToString();
 		wxdText.text = wxdNum.ToString();
 		expText.text = expPlus.ToString();
 		titleText.text = saoDangTimes + "次扫荡完成！";
