@@ -614,8 +614,7 @@ public class FightingSC : MonoBehaviour
         // Base gold is 0 to 2. Every 9th fight adds 1, every 99th adds 10 and every 999th adds
         // 100. Example: fight 297 is a multiple of both 9 and 99, so it adds 11.
         getGold = UnityEngine.Random.Range(0, 3);
-        int extraGold = (fightTimes % 9 == 0) ? 1 : 0;
-        getGold += extraGold;
+        getGold += fightTimes % 9 == 0 ? 1 : 0;
         getGold += fightTimes % 99 == 0 ? 10 : 0;
         getGold += fightTimes % 999 == 0 ? 100 : 0;
         // Per enemy, experience is level*10, coin is 15 to 24, and money is level times 2 to 4.
@@ -870,8 +869,7 @@ public class FightingSC : MonoBehaviour
     /// </summary>
     float SkillExtraAddPercent(int skillID)
     {
-        float percent = 1f;
-        return percent;
+        return 1f;
     }
 
     /// <summary>
@@ -1468,7 +1466,7 @@ public class FightingSC : MonoBehaviour
     IEnumerator ChangeImage(Image image, int picIndex, int picAmount, string preString)
     {
         image.sprite =
-            Resources.Load<Sprite>("Images/Gif/" + preString + (picIndex)) as Sprite;
+            Resources.Load<Sprite>("Images/Gif/" + preString + picIndex);
         yield return new WaitForSeconds(roundTime/(picAmount+1));
         if (picIndex >= picAmount - 1)
         {
