@@ -76,7 +76,7 @@ public class ChapterDetailPC : MonoBehaviour
             return;
         }
         // 150 per sweep is the same price shown in snText. For example, 50 sweeps cost 7500 coins.
-        int moneyNeed = 150 * saoDangTimes;
+        int moneyNeed = WORDS.SaoDang_Money * saoDangTimes;
         int money = PlayerPrefs.GetInt("playermoney");
         if (money >= moneyNeed)
         {
@@ -100,7 +100,7 @@ public class ChapterDetailPC : MonoBehaviour
         ids = chapterID;
         Txdy txdy = FileC.instance.jsonTxdyArr[chapterID];
         nameText.text = txdy.name;
-        snText.text = "点击人物即可闯关，每次扫荡需要铜币" + 150 + ".";
+        snText.text = "点击人物即可闯关，每次扫荡需要铜币" + WORDS.SaoDang_Money + ".";
         string[] enemyTeamArr = UtilityFunc.StringToStringArray(txdy.fighters);
         // The loop index becomes the stage level, in the same order ChapterRolesPC uses to look up
         // the fighters.

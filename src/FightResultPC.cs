@@ -63,7 +63,7 @@ public class FightResultPC : MonoBehaviour
         }
 
         // 副本的一关一关打，没有nextBtn啊
-        if (UtilityC.instance.prePlace == -2)
+        if (UtilityC.instance.prePlace == WORDS.Preplace_Fight_1v1)
         {
             showNext = false;
         }
@@ -170,7 +170,7 @@ public class FightResultPC : MonoBehaviour
 
             if (firstCharacter.fightGet >= 0)
             {
-                int goodsID = (roleRes.sex == 0) ? 46 : 47;
+                int goodsID = (roleRes.sex == WORDS.Value_sex_male) ? WORDS.ID_wine : WORDS.ID_flower;
                 friendGetImg.sprite = UtilityFunc.GoodsSprite(goodsID);
                 UtilityFunc.ChangeGoods(goodsID, getNum);
             }

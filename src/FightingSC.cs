@@ -586,7 +586,7 @@ public class FightingSC : MonoBehaviour
         int totalLevel = 0;
         int getGold = 0;
 
-        if (UtilityC.instance.prePlace == -2)
+        if (UtilityC.instance.prePlace == WORDS.Preplace_Fight_1v1)
         {
             UtilityFunc.RoleFight1v1(enemiesList[0].ids, isEnemyDead);
         }
@@ -604,7 +604,7 @@ public class FightingSC : MonoBehaviour
                 UtilityFunc.ChangeHonor(rongYu);
             }
             resultPc.InitView(false, getGold, totalMoney, totalExp, totalWxd, rongYu, honorWords,
-                NextLevel, UtilityC.instance.prePlace==-2);
+                NextLevel, UtilityC.instance.prePlace==WORDS.Preplace_Fight_1v1);
             if (UtilityC.instance.prePlace > 0 && UtilityC.instance.preBtnGoods<0)
             {
                 RecordAttackEvent(false);
@@ -662,12 +662,12 @@ public class FightingSC : MonoBehaviour
         Transform winDlgTrans = UtilityFunc.InitPrefab("Prefabs/FightResult", fightPlace);
         FightResultPC winResultPc = winDlgTrans.GetComponent<FightResultPC>();
         winResultPc.InitView(isEnemyDead, getGold, totalMoney, totalExp, totalWxd, rongYu, honorWords,
-            NextLevel,UtilityC.instance.prePlace==-2);
+            NextLevel,UtilityC.instance.prePlace==WORDS.Preplace_Fight_1v1);
         Debug.Log("5");
         // Random.Range(0, 5) == 1 gives a one-in-five chance of this extra item.
         if (UnityEngine.Random.Range(0, 5) == 1)
         {
-            winResultPc.AddGoods(55,1);
+            winResultPc.AddGoods(WORDS.ID_jingshi,1);
         }
         int gotGoodsId = UtilityFunc.PrizeIDByEnemyData(totalLevel, maxLevel);
         winResultPc.AddGoods(gotGoodsId,1);

@@ -165,10 +165,10 @@ public class RoleFightingPC : MonoBehaviour {
 	{
 		roleImg.sprite = UtilityFunc.RoleSprite (roleID);
 		ids = roleID;
-		roleName.text = roleID == -1 ? PlayerPrefs.GetString("playername")  : FileC.instance.jsonRoleArr [roleID].name;
+		roleName.text = roleID == WORDS.Role_Player_ID ? PlayerPrefs.GetString("playername")  : FileC.instance.jsonRoleArr [roleID].name;
 		standPosition = standPoint;
 
-		if (roleID == -1) {
+		if (roleID == WORDS.Role_Player_ID) {
 			type = RoleType.RoleTyePlayer;
 			sex = PlayerPrefs.GetInt ("playersex");
 			group = PlayerPrefs.GetInt ("playergroup");

@@ -55,8 +55,8 @@ public class SaoDangResultPC : MonoBehaviour {
 		int wineNum = UnityEngine.Random.Range (1, saoDangTimes / 3) + (int)Mathf.Sqrt (saoDangTimes);
 		// wineNum goes to good 46 and is shown in winNumText. flowerNum goes to good 47 and is
 		// shown in flowerNumText.
-		UtilityFunc.ChangeGoods (46, wineNum);
-		UtilityFunc.ChangeGoods (47, flowerNum);
+		UtilityFunc.ChangeGoods (WORDS.ID_wine, wineNum);
+		UtilityFunc.ChangeGoods (WORDS.ID_flower, flowerNum);
 		UtilityFunc.AddPlayerExp (exp);
 		UtilityFunc.ChangePointGoods (PointGoodsType.PointGoodsWXD,wxd);
 			
@@ -236,8 +236,8 @@ public class SaoDangResultPC : MonoBehaviour {
 		int wxdNum = wxd*saoDangTimes/4;
 		int expPlus = exp*saoDangTimes/3;
 
-		UtilityFunc.ChangeGoods(47,flower);
-		UtilityFunc.ChangeGoods(46,wine);
+		UtilityFunc.ChangeGoods(WORDS.ID_flower,flower);
+		UtilityFunc.ChangeGoods(WORDS.ID_wine,wine);
 		UtilityFunc.ChangePointGoods (PointGoodsType.PointGoodsWXD,wxdNum);
 
 		flowerNumText.text = flower.ToString();
