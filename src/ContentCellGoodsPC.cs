@@ -174,8 +174,8 @@ public class ContentCellGoodsPC : MonoBehaviour
             case GoodsBtnType.GBTypeChoose:
                 // This dialog marks the spot done through ChooseViewDoing rather than
                 // haveGotGoods.
-                Transform trans = UtilityFunc.InitPrefab("Prefabs/ChooseRect", UtilityFunc.TopViewTrans());
-                ChooseRectPC chooseRectPC = trans.GetComponent<ChooseRectPC>();
+                Transform chooseRectTransform = UtilityFunc.InitPrefab("Prefabs/ChooseRect", UtilityFunc.TopViewTrans());
+                ChooseRectPC chooseRectPC = chooseRectTransform.GetComponent<ChooseRectPC>();
                 chooseRectPC.InitView("只能选择一个", UtilityFunc.StringToIntArray(goodsBtn.content),ChooseViewDoing);
                 break;
             case GoodsBtnType.GBTypeOccupy:
@@ -208,29 +208,29 @@ public class ContentCellGoodsPC : MonoBehaviour
                 // Items are weighted in descending bands: the first item gets the widest band,
                 // then each later one 10 narrower, ending at 5. With 3 items the total is 46 and
                 // the roll is 1 to 45. Item 0 wins on 1–25, item 1 on 26–40 and item 2 on 41–45.
-                int[] sortArr = UtilityFunc.StringToIntArray(goodsBtn.content);
+                int[] goodsIds = UtilityFunc.StringToIntArray(goodsBtn.content);
                 int totalGoodsSort = 1;
-                for (int i = sortArr.Length - 1; i>=0; i--)
+                for (int i = goodsIds.Length - 1; i>=0; i--)
                 {
                     totalGoodsSort += i * 10 + 5;
                 }
-                int getTGsort = Random.Range(1, totalGoodsSort);
+                int roll = Random.Range(1, totalGoodsSort);
 
-                int getId = 0;
+                int pickedIndex = 0;
                 // Each band is bounded by arithmetic sums counted from the top, so every roll
                 // falls in exactly one band.
-                for (int i = sortArr.Length - 1; i>=0; i--)
+                for (int i = goodsIds.Length - 1; i>=0; i--)
                 {
-                    if (getTGsort >= totalGoodsSort - SumOfDengCha(5, sortArr.Length - i, 10) && 
-                        getTGsort < totalGoodsSort - SumOfDengCha(5, sortArr.Length - i - 1, 10))
+                    if (roll >= totalGoodsSort - SumOfDengCha(5, goodsIds.Length - i, 10) && 
+                        roll < totalGoodsSort - SumOfDengCha(5, goodsIds.Length - i - 1, 10))
                     {
-                        getId = i;
+                        pickedIndex = i;
                         break;
                     }
                 }
-                UtilityFunc.ChangeGoods(sortArr[getId],1);
+                UtilityFunc.ChangeGoods(goodsIds[pickedIndex],1);
                 haveGotGoods = true;
-                UtilityFunc.ShowGetGoodsView(sortArr[getId], 1);
+                UtilityFunc.ShowGetGoodsView(goodsIds[pickedIndex], 1);
                 break;
             case GoodsBtnType.GBTypeLabel:
                 break;
@@ -278,12 +278,12 @@ public class ContentCellGoodsPC : MonoBehaviour
     /// </summary>
     bool HaveYuanfen ()
     {
-        bool overZero = false;
+        bool hasYuanfen = false;
         if (Random.Range(0, 100 + PlayerPrefs.GetInt("playerluck")) > 80)
         {
-            overZero = true;
+            hasYuanfen = true;
         }
-        return overZero;
+        return hasYuanfen;
     }
 
     /// <summary>
@@ -299,8 +299,8 @@ public class ContentCellGoodsPC : MonoBehaviour
 
     void BuyGoods (int goodsId)
     {
-        Transform fightViewTransform = UtilityFunc.InitPrefab("Prefabs/BuyGoods", UtilityFunc.TopViewTrans());
-        BuyGoodsPC itemContent = fightViewTransform.GetComponent<BuyGoodsPC>();
-        itemContent.InitView(goodsId);
+        Transform buyGoodsTransform = UtilityFunc.InitPrefab("Prefabs/BuyGoods", UtilityFunc.TopViewTrans());
+        BuyGoodsPC buyGoodsPC = buyGoodsTransform.GetComponent<BuyGoodsPC>();
+        buyGoodsPC.InitView(goodsId);
     }
 }

@@ -97,9 +97,9 @@ public class FriendSC : MonoBehaviour
 			femaleRT.sizeDelta = new Vector2(girlsRtChangeW, femaleRT.rect.height);
 			for (int i = 0; i < girlsL.Count; i++)
 			{
-				Transform FriendRoleCell = UtilityFunc.InitPrefab("Prefabs/FriendRoleCell", femaleContent);
-				FriendRoleCellPC cellSC = FriendRoleCell.GetComponent<FriendRoleCellPC>();
-				cellSC.InitView(girlsL[i].ids);
+				Transform cellTrans = UtilityFunc.InitPrefab("Prefabs/FriendRoleCell", femaleContent);
+				FriendRoleCellPC cellPC = cellTrans.GetComponent<FriendRoleCellPC>();
+				cellPC.InitView(girlsL[i].ids);
 			}
 		}
 		if (boysL != null)
@@ -112,9 +112,9 @@ public class FriendSC : MonoBehaviour
 			maleRT.sizeDelta = new Vector2(boysRtChangeW, maleRT.rect.height);
 			for (int i = 0; i < boysL.Count; i++)
 			{
-				Transform FriendRoleCell = UtilityFunc.InitPrefab("Prefabs/FriendRoleCell", maleContent);
-				FriendRoleCellPC cellSC = FriendRoleCell.GetComponent<FriendRoleCellPC>();
-				cellSC.InitView(boysL[i].ids);
+				Transform cellTrans = UtilityFunc.InitPrefab("Prefabs/FriendRoleCell", maleContent);
+				FriendRoleCellPC cellPC = cellTrans.GetComponent<FriendRoleCellPC>();
+				cellPC.InitView(boysL[i].ids);
 			}
 		}
 	}

@@ -211,11 +211,11 @@ public class GoodsDetailPC : MonoBehaviour
     void SureUseGoods(bool isAll)
     {
         Goods mGoods    = FileC.instance.jsonGoodsArr[ids];
-        string tString  = "确定使用";
+        string sureTitle  = "确定使用";
 
         if (mGoods.type == GoodsType.GoodsTypeBook)
         {
-            tString = "确定学习";
+            sureTitle = "确定学习";
         }
         else if (mGoods.type == GoodsType.GoodsTypeUtility && mGoods.type2 > 0) 
         {
@@ -223,15 +223,15 @@ public class GoodsDetailPC : MonoBehaviour
             // the rounds.
             if (mGoods.type2 == 1 && PlayerPrefs.GetInt("playerbuffattackpercent") != mGoods.attack) 
             {
-                tString = "将替换原有【伤害加成】!";
+                sureTitle = "将替换原有【伤害加成】!";
             } 
             else if (mGoods.type2 == 2 && PlayerPrefs.GetInt("playerbuffdefendpercent") != mGoods.defend)
             {
-                tString = "将替换原有【防御加成】!";
+                sureTitle = "将替换原有【防御加成】!";
             }
         }
 
-        UtilityFunc.SureTip(GameObject.Find("View").transform, tString + (isAll ? "全部" : "一个") + mGoods.name, string.Empty, delegate 
+        UtilityFunc.SureTip(GameObject.Find("View").transform, sureTitle + (isAll ? "全部" : "一个") + mGoods.name, string.Empty, delegate 
         {
             UseGoods(isAll);
         });

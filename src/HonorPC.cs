@@ -43,20 +43,20 @@ public class HonorPC : MonoBehaviour
         honor6Btn.onClick.AddListener(delegate { ShowTip(6); });
     }
 
-    void ShowTip(int honorIdex)
+    void ShowTip(int honorIndex)
     {
-        Honor honorRes  = FileC.instance.jsonHonorArr[honorIdex];
+        Honor honorRes  = FileC.instance.jsonHonorArr[honorIndex];
         string titleTip = honorRes.name;
         string contentTip;
-        ReachHonor(honorIdex, out contentTip);
+        ReachHonor(honorIndex, out contentTip);
         
         UtilityFunc.ShowMessage(titleTip, contentTip);
     }
 
-    bool ReachHonor(int index, out string snText) 
+    bool ReachHonor(int index, out string tipText) 
     {
         bool reached    = false;
-        snText = string.Empty;
+        tipText = string.Empty;
 
         switch (index) 
         {
@@ -65,10 +65,10 @@ public class HonorPC : MonoBehaviour
                 if (PlayerPrefs.GetInt("playerTxdyChapter") >= FileC.instance.jsonTxdyArr.Length) 
                 {
                     reached = true;
-                    snText = "如此这般，你是无敌的存在嘛。";
+                    tipText = "如此这般，你是无敌的存在嘛。";
                 } 
                 else {
-                    snText = "你需要闯过所有关卡。";
+                    tipText = "你需要闯过所有关卡。";
                 }
             break;
             case 1:
@@ -79,24 +79,24 @@ public class HonorPC : MonoBehaviour
                 {
                     if (r.level > 0)
                     {
-                        DbRole nDbRole = UtilityFunc.DbRoleByID(r.ids);
+                        DbRole dbRole = UtilityFunc.DbRoleByID(r.ids);
                         // Roles with level 0 do not count; a role never fought counts as not
                         // beaten.
-                        if (nDbRole == null || nDbRole != null && nDbRole.win == 0) 
+                        if (dbRole == null || dbRole != null && dbRole.win == 0) 
                         {
                             passedAll = false;
-                            snText += r.name + ",";
+                            tipText += r.name + ",";
                         }
                     }
                 }
 
                 if (passedAll) 
                 {
-                    snText = "你已经没有任何对手了！";
+                    tipText = "你已经没有任何对手了！";
                 } 
                 else 
                 {
-                    snText = "你还需要打败" + snText + "这些人。";
+                    tipText = "你还需要打败" + tipText + "这些人。";
                 }
                 reached = passedAll;
             break;
@@ -109,22 +109,22 @@ public class HonorPC : MonoBehaviour
                     // Only attackable places count; a place with no record counts as not occupied.
                     if (p.canAttack > 0) 
                     {
-                        DbPlace nDbPlace = UtilityFunc.PlaceByID(p.ids);
-                        if (nDbPlace == null || nDbPlace != null && nDbPlace.occupy == 0) 
+                        DbPlace dbPlace = UtilityFunc.PlaceByID(p.ids);
+                        if (dbPlace == null || dbPlace != null && dbPlace.occupy == 0) 
                         {
                             occupyAll = false;
-                            snText += p.name + ",";
+                            tipText += p.name + ",";
                         }
                     }
                 }
 
                 if (occupyAll)
                 {
-                    snText = "你已称霸整个武林，所有门派都被你打下。";
+                    tipText = "你已称霸整个武林，所有门派都被你打下。";
                 } 
                 else 
                 {
-                    snText = "你还需要攻打" + snText + "这些地方。";
+                    tipText = "你还需要攻打" + tipText + "这些地方。";
                 }
                 reached = occupyAll;
             break;
@@ -138,22 +138,22 @@ public class HonorPC : MonoBehaviour
                     // store.
                     if (p.canSelling > 0) 
                     {
-                        DbPlace nDbPlace = UtilityFunc.PlaceByID(p.ids);
-                        if (nDbPlace == null || nDbPlace != null && nDbPlace.openStore == 0) 
+                        DbPlace dbPlace = UtilityFunc.PlaceByID(p.ids);
+                        if (dbPlace == null || dbPlace != null && dbPlace.openStore == 0) 
                         {
                             ableSelling = false;
-                            snText += p.name + ",";
+                            tipText += p.name + ",";
                         }
                     }
                 }
 
                 if (ableSelling)
                 {
-                    snText = "到处都有你的店铺了，生意遍布大江南北。";
+                    tipText = "到处都有你的店铺了，生意遍布大江南北。";
                 } 
                 else 
                 {
-                    snText = "你需要在以下地方开店：" + snText + "这些地方。";
+                    tipText = "你需要在以下地方开店：" + tipText + "这些地方。";
                 }
                 reached = ableSelling;
             break;
@@ -164,26 +164,26 @@ public class HonorPC : MonoBehaviour
                 if (dbFriendArr != null && dbFriendArr.Count >= 10) 
                 {
                     reached = true;
-                    snText = "你已经有很多好友了。";
+                    tipText = "你已经有很多好友了。";
                 } 
                 else 
                 {
-                    snText = "你需要结交10个以上的江湖好友。";
+                    tipText = "你需要结交10个以上的江湖好友。";
                 }
             break;
             case 5:
-                List<DbFriend> noFriends = UtilityFunc.FriendsAll();
+                List<DbFriend> friends = UtilityFunc.FriendsAll();
 
                 // Reached only when the friend list is null; an empty non-null list does not
                 // count.
-                if (noFriends == null) 
+                if (friends == null) 
                 {
                     reached = true;
-                    snText = "孤独，也是一种享受。。。";
+                    tipText = "孤独，也是一种享受。。。";
                 } 
                 else 
                 {
-                    snText = "你只能一个人闯江湖，没有朋友，没有伙伴，这样真的好嘛？";
+                    tipText = "你只能一个人闯江湖，没有朋友，没有伙伴，这样真的好嘛？";
                 }
             break;
             case 6:
@@ -191,11 +191,11 @@ public class HonorPC : MonoBehaviour
                 if (PlayerPrefs.GetInt("playerhonor") >= 100000) 
                 {
                     reached = true;
-                    snText = "在江湖中，你已是人人敬仰的大英雄了。";
+                    tipText = "在江湖中，你已是人人敬仰的大英雄了。";
                 } 
                 else 
                 {
-                    snText = "需要达到10万声望。";
+                    tipText = "需要达到10万声望。";
                 }
             break;
             default:

@@ -28,18 +28,18 @@ public class MapSC : MonoBehaviour
 	/// <summary>Also Home's book button: the latest record's page, or the cover and a tip.</summary>
 	public static void ShowRecord()
 	{
-		Transform BookPanel = UtilityFunc.InitPrefab("Prefabs/Book", UtilityFunc.TopViewTrans());
-		BookPC BookSC = BookPanel.GetComponent<BookPC>();
+		Transform bookPanel = UtilityFunc.InitPrefab("Prefabs/Book", UtilityFunc.TopViewTrans());
+		BookPC bookPC = bookPanel.GetComponent<BookPC>();
 		DbRecord record = UtilityFunc.LatestRecord();
 		// With no record, the book still opens, showing its cover and a tip.
 		if (record == null)
 		{
-			BookSC.coverImg.gameObject.SetActive(true);
+			bookPC.coverImg.gameObject.SetActive(true);
 			UtilityFunc.ShowTipTextNobg("尚未记录");
 		}
 		else
 		{
-			BookSC.InitView(record.ids);
+			bookPC.InitView(record.ids);
 		}
 	}
 	void AboutStory()
@@ -59,9 +59,9 @@ public class MapSC : MonoBehaviour
 	{
 		// Read at click time, not when the button was wired.
 		int storyIndex = PlayerPrefs.GetInt("playerstoryindex");
-		Transform storyBook = UtilityFunc.InitPrefab("Prefabs/StoryDetail", UtilityFunc.TopViewTrans());
-		StoryDetailPC storyBookSC = storyBook.GetComponent<StoryDetailPC>();
-		storyBookSC.InitView(storyIndex);
+		Transform storyDetail = UtilityFunc.InitPrefab("Prefabs/StoryDetail", UtilityFunc.TopViewTrans());
+		StoryDetailPC storyDetailPC = storyDetail.GetComponent<StoryDetailPC>();
+		storyDetailPC.InitView(storyIndex);
 	}
 	void MenuBtnWork()
 	{
@@ -90,19 +90,19 @@ public class MapSC : MonoBehaviour
 		// and markers are only switched on here.
 		foreach (Transform item in placeBtnParent)
 		{
-			PlaceCellPC placeSC = item.GetComponent<PlaceCellPC>();
-			DbPlace placeData = UtilityFunc.PlaceByID(placeSC.placeID);
+			PlaceCellPC placeCell = item.GetComponent<PlaceCellPC>();
+			DbPlace placeData = UtilityFunc.PlaceByID(placeCell.placeID);
 			if (placeData != null)
 			{
 				if (placeData.occupy == 1)
 				{
-					placeSC.flagImg.gameObject.SetActive(true);
+					placeCell.flagImg.gameObject.SetActive(true);
 				}
 				if (placeData.openStore == 1)
 				{
-					placeSC.storeImg.gameObject.SetActive(true);
-					placeSC.storeNameText.gameObject.SetActive(true);
-					placeSC.storeNameText.text = storeName;
+					placeCell.storeImg.gameObject.SetActive(true);
+					placeCell.storeNameText.gameObject.SetActive(true);
+					placeCell.storeNameText.text = storeName;
 				}
 			}
 		}

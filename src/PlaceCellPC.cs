@@ -53,7 +53,7 @@ public class PlaceCellPC : MonoBehaviour {
     void ShowDetail()
     {
         Place place = FileC.instance.jsonPlaceArr[placeID];
-        bool can = false;
+        bool canEnter = false;
         if (place.needType == -2)
         {
             if (UtilityFunc.GoodsAmount(-2) < place.need)
@@ -62,7 +62,7 @@ public class PlaceCellPC : MonoBehaviour {
             }
             else
             {
-                can = true;
+                canEnter = true;
                 UtilityFunc.ChangePointGoods(PointGoodsType.PointGoodsGold, -place.need);
             }
         }
@@ -74,13 +74,13 @@ public class PlaceCellPC : MonoBehaviour {
             }
             else
             {
-                can = true;
+                canEnter = true;
                 UtilityFunc.ChangePointGoods(PointGoodsType.PointGoodsMoney, -place.need);
             }
         }
         else if (place.needType == 0)
         {
-            can = true;
+            canEnter = true;
         }
         else if (place.needType > 0)
         {
@@ -90,13 +90,13 @@ public class PlaceCellPC : MonoBehaviour {
             }
             else
             {
-                can = true;
+                canEnter = true;
                 UtilityFunc.ChangeGoods((int)place.needType, -place.need);
             }
         }
 
         // When funds were short a tip has already shown, so no detail view opens.
-        if (!can) { return; }
+        if (!canEnter) { return; }
 
         Transform transDetail = UtilityFunc.InitPrefab("Prefabs/PlaceDetail", UtilityFunc.TopViewTrans());
         PlaceDetailPC placeDetailPC = transDetail.GetComponent<PlaceDetailPC>();

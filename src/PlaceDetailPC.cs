@@ -49,13 +49,13 @@ public class PlaceDetailPC : MonoBehaviour {
         ids = placeID;
 
         DbPlace dbPlace = UtilityFunc.PlaceByID(placeID);
-        bool ocp = dbPlace == null || dbPlace.occupy == 0 ? false : true;
-        bool sto = dbPlace == null || dbPlace.openStore == 0 ? false : true;
-        if (place.canAttack == 0 || ocp)
+        bool occupied = dbPlace == null || dbPlace.occupy == 0 ? false : true;
+        bool hasStore = dbPlace == null || dbPlace.openStore == 0 ? false : true;
+        if (place.canAttack == 0 || occupied)
         {
             occupyBtn.gameObject.SetActive(false);
         }
-        if (place.canSelling == 0 || sto)
+        if (place.canSelling == 0 || hasStore)
         {
             storeBtn.gameObject.SetActive(false);
         }
@@ -65,11 +65,11 @@ public class PlaceDetailPC : MonoBehaviour {
         {
             joinBtn.gameObject.SetActive(false);
         }
-        if (!ocp)
+        if (!occupied)
         {
             occupyImg.gameObject.SetActive(false);
         }
-        if (!sto)
+        if (!hasStore)
         {
             storeImg.gameObject.SetActive(false);
         }
@@ -181,8 +181,8 @@ public class PlaceDetailPC : MonoBehaviour {
         rolesRT.sizeDelta = new Vector2(contentW, rolesRT.rect.height);
         for (int i = 0; i < roles.Length; i++)
         {
-            Transform transChoose = UtilityFunc.InitPrefab("Prefabs/ContentCell", placeRolesContent);
-            ContentCellPC roleCell = transChoose.GetComponent<ContentCellPC>();
+            Transform transRole = UtilityFunc.InitPrefab("Prefabs/ContentCell", placeRolesContent);
+            ContentCellPC roleCell = transRole.GetComponent<ContentCellPC>();
             roleCell.InitView(roles[i]);
         }
     }
@@ -282,45 +282,45 @@ public class PlaceDetailPC : MonoBehaviour {
             UtilityFunc.ShowTipTextNobg("你已加入");
             return;
         }
-        int cType = joinPlace.need;
-        int cNum = joinPlace.needNum;
+        int needType = joinPlace.need;
+        int needNum = joinPlace.needNum;
         bool canJoin = true;
         string tip = string.Empty;
-        switch (cType)
+        switch (needType)
         {
             //无限制
             case 0:
                 break;
             //声望(不能低于)
             case 1:
-                // Honor equal to cNum passes both the minimum and maximum checks.
-                if (PlayerPrefs.GetInt("playerhonor") < cNum)
+                // Honor equal to needNum passes both the minimum and maximum checks.
+                if (PlayerPrefs.GetInt("playerhonor") < needNum)
                 {
                     canJoin = false;
-                    tip = "声望太低，必须大于"+cNum;
+                    tip = "声望太低，必须大于"+needNum;
                 }
                 break;
             //声望（不能高于）
             case 2:
-                if (PlayerPrefs.GetInt("playerhonor") > cNum)
+                if (PlayerPrefs.GetInt("playerhonor") > needNum)
                 {
                     canJoin = false;
-                    tip = "声望太高，必须低于"+ cNum;
+                    tip = "声望太高，必须低于"+ needNum;
                 }
                 break;
 //性别
             case 3:
-                if (cNum != PlayerPrefs.GetInt("playersex")) {
+                if (needNum != PlayerPrefs.GetInt("playersex")) {
                     canJoin = false;
-                    tip = joinPlace.placeName + (cNum == 1 ? "不收男弟子" : "不收女弟子");
+                    tip = joinPlace.placeName + (needNum == 1 ? "不收男弟子" : "不收女弟子");
                 }
                 break;
             //等级
             case 4:
-                if (PlayerPrefs.GetInt("playerlevel") < cNum)
+                if (PlayerPrefs.GetInt("playerlevel") < needNum)
                 {
                     canJoin = false;
-                    tip = "等级必须达到"+ cNum + "级。";
+                    tip = "等级必须达到"+ needNum + "级。";
                 }
                 break;
         }

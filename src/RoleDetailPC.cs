@@ -35,7 +35,7 @@ public class RoleDetailPC : MonoBehaviour {
     {
         ids = roleID;
         DbFriend dbFriend = UtilityFunc.FriendByID(roleID);
-        bool isF = dbFriend == null ? false : true;
+        bool isFriend = dbFriend == null ? false : true;
 
         Role role = FileC.instance.jsonRoleArr[roleID];
         roleImg.sprite = UtilityFunc.RoleSprite(roleID);
@@ -44,7 +44,7 @@ public class RoleDetailPC : MonoBehaviour {
 
         // Friend controls appear only in the "Friends" scene. Elsewhere even a friend gets the
         // stranger view.
-        if (isF && SceneManager.GetActiveScene().name == "Friends")
+        if (isFriend && SceneManager.GetActiveScene().name == "Friends")
         {
             FriendView();
         }else
@@ -176,8 +176,8 @@ public class RoleDetailPC : MonoBehaviour {
     }
 
     void AddNickNameView(int roleID) {
-        Transform sure = UtilityFunc.InitPrefab("Prefabs/InputSure", UtilityFunc.TopViewTrans());
-        InputSurePC sureView = sure.GetComponent<InputSurePC>();
+        Transform inputSure = UtilityFunc.InitPrefab("Prefabs/InputSure", UtilityFunc.TopViewTrans());
+        InputSurePC sureView = inputSure.GetComponent<InputSurePC>();
         sureView.InitView("昵称不可以超过8个字。(只有一次机会，以后不可更改)",AddNickName);
     }
     /// <summary>
@@ -250,8 +250,8 @@ public class RoleDetailPC : MonoBehaviour {
         }
     }
 
-    void ToBeFriend(int RoleIds) {
-        DbFriend friend = UtilityFunc.FriendByID(RoleIds);
+    void ToBeFriend(int roleID) {
+        DbFriend friend = UtilityFunc.FriendByID(roleID);
         if (friend != null)
         {
             UtilityFunc.ShowTipTextNobg("已结交！");
@@ -259,7 +259,7 @@ public class RoleDetailPC : MonoBehaviour {
         }
         Transform toBeFriend = UtilityFunc.InitPrefab("Prefabs/ToBeFriend",UtilityFunc.TopViewTrans());
         ToBeFriendPC toBeFriendPC = toBeFriend.GetComponent<ToBeFriendPC>();
-        toBeFriendPC.InitView(RoleIds);
+        toBeFriendPC.InitView(roleID);
     }
 
     /// <summary>
@@ -274,9 +274,9 @@ public class RoleDetailPC : MonoBehaviour {
             UtilityFunc.ShowTip("已至顶级", "无需再升！", UtilityFunc.TopViewTrans());
             return;
         }
-        int needGoodsIdx = role.sex == 0 ? 46 : 47;
-        string goodsName = FileC.instance.jsonGoodsArr[needGoodsIdx].name;
-        int haveHeart = UtilityFunc.GoodsAmount(needGoodsIdx);
+        int needGoodsId = role.sex == 0 ? 46 : 47;
+        string goodsName = FileC.instance.jsonGoodsArr[needGoodsId].name;
+        int haveHeart = UtilityFunc.GoodsAmount(needGoodsId);
         int needHeart = UtilityFunc.UpFriendNeed(friend.level);
         if (haveHeart < needHeart)
         {
@@ -284,10 +284,10 @@ public class RoleDetailPC : MonoBehaviour {
             return;
         }
         int oldLevel = friend.level;
-        UtilityFunc.ChangeGoods(needGoodsIdx, -needHeart);
+        UtilityFunc.ChangeGoods(needGoodsId, -needHeart);
         UtilityFunc.UpFriendLevel(friend.ids);
         // Labels are set from oldLevel + 1 instead of being re-read after the upgrade.
-        haveText.text = UtilityFunc.GoodsAmount(needGoodsIdx).ToString();
+        haveText.text = UtilityFunc.GoodsAmount(needGoodsId).ToString();
         needText.text = UtilityFunc.UpFriendNeed(oldLevel + 1).ToString();
         levelText.text = (oldLevel + 1).ToString();
         UtilityFunc.LevelUpGif();
