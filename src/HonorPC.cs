@@ -45,8 +45,7 @@ public class HonorPC : MonoBehaviour
 
     void ShowTip(int honorIndex)
     {
-        Honor honorRes  = FileC.instance.jsonHonorArr[honorIndex];
-        string titleTip = honorRes.name;
+        string titleTip = FileC.instance.jsonHonorArr[honorIndex].name;
         string contentTip;
         ReachHonor(honorIndex, out contentTip);
         

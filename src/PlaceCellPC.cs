@@ -91,7 +91,7 @@ public class PlaceCellPC : MonoBehaviour {
             else
             {
                 canEnter = true;
-                UtilityFunc.ChangeGoods((int)place.needType, -place.need);
+                UtilityFunc.ChangeGoods(place.needType, -place.need);
             }
         }
 

@@ -49,8 +49,8 @@ public class PlaceDetailPC : MonoBehaviour {
         ids = placeID;
 
         DbPlace dbPlace = UtilityFunc.PlaceByID(placeID);
-        bool occupied = dbPlace == null || dbPlace.occupy == 0 ? false : true;
-        bool hasStore = dbPlace == null || dbPlace.openStore == 0 ? false : true;
+        bool occupied = dbPlace != null && dbPlace.occupy != 0;
+        bool hasStore = dbPlace != null && dbPlace.openStore != 0;
         if (place.canAttack == 0 || occupied)
         {
             occupyBtn.gameObject.SetActive(false);
@@ -209,8 +209,7 @@ public class PlaceDetailPC : MonoBehaviour {
 
     void SureOpenStore() {
 
-        int career = PlayerPrefs.GetInt("playercareer");
-        if (career != (int)CareerType.CareerTypeSeller)
+        if (PlayerPrefs.GetInt("playercareer") != (int)CareerType.CareerTypeSeller)
         {
             UtilityFunc.ShowTip("想弃武从商？！", "请先加入某个店铺，烧饼铺豆腐铺等", UtilityFunc.TopViewTrans());
         }else
@@ -398,7 +397,7 @@ public class PlaceDetailPC : MonoBehaviour {
     void JoinCareerDoing(CareerPlace careerPlace,int addMoney = 0, int addHonor = 0)
     {
         PlayerPrefs.SetInt("playercareer", (int)(careerPlace.type));
-        PlayerPrefs.SetInt("playercareerplace", (int)(careerPlace.ids));
+        PlayerPrefs.SetInt("playercareerplace", careerPlace.ids);
         PlayerPrefs.SetInt("playercareerlevel", 0);
         PlayerPrefs.SetInt("playercareerexp", 0);
         UtilityFunc.ChangePointGoods(PointGoodsType.PointGoodsMoney, addMoney);

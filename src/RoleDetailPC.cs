@@ -35,7 +35,7 @@ public class RoleDetailPC : MonoBehaviour {
     {
         ids = roleID;
         DbFriend dbFriend = UtilityFunc.FriendByID(roleID);
-        bool isFriend = dbFriend == null ? false : true;
+        bool isFriend = dbFriend != null;
 
         Role role = FileC.instance.jsonRoleArr[roleID];
         roleImg.sprite = UtilityFunc.RoleSprite(roleID);
@@ -209,8 +209,7 @@ public class RoleDetailPC : MonoBehaviour {
         {
             OutTeam();
         }
-        bool result = UtilityFunc.BreakFriend(ids);
-        if (result)
+        if (UtilityFunc.BreakFriend(ids))
         {
             UtilityFunc.ClearAddThing();
             UtilityFunc.ShowTipTextNobg("已绝交！");
@@ -245,8 +244,7 @@ public class RoleDetailPC : MonoBehaviour {
     void RefreshTeam() {
         if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Friends")
         {
-           FriendSC page = GameObject.Find("Controller").GetComponent<FriendSC>();
-            page.ShowTeamRole();
+            GameObject.Find("Controller").GetComponent<FriendSC>().ShowTeamRole();
         }
     }
 

@@ -317,12 +317,10 @@ public class ToBeFriendPC : MonoBehaviour
     /// <returns></returns>
     private int SexGoodsNumByPotential(int potential)
     {
-        int num = 0;
         // Cost is potential³ + 2·potential² + 5·potential + 10. For example, potential 0 costs 10
         // and potential 2 costs 8+8+10+10=36. The same formula prices both the display and the
         // deduction.
-        num = potential * potential * potential + potential * potential * 2 + potential * 5 + 10;
-        return num;
+        return potential * potential * potential + potential * potential * 2 + potential * 5 + 10;
     }
 
 }
