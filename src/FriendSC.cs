@@ -38,8 +38,8 @@ public class FriendSC : MonoBehaviour
 	}
 	void InitView()
 	{
-		winNumText.text = UtilityFunc.GoodsAmount(46).ToString();
-		flowerNumText.text = UtilityFunc.GoodsAmount(47).ToString();
+		winNumText.text = UtilityFunc.GoodsAmount(WORDS.ID_wine).ToString();
+		flowerNumText.text = UtilityFunc.GoodsAmount(WORDS.ID_flower).ToString();
 		loveNumText.text = "异性缘：" + PlayerPrefs.GetInt("playerlove");
 		// FriendsAll is called again for the count, so a null result falls through to the fixed
 		// zero.
@@ -51,7 +51,7 @@ public class FriendSC : MonoBehaviour
 		{
 			friendsNumText.text = "好友数：0";
 		}
-		if (PlayerPrefs.GetInt("playersex") == 0)//男主
+		if (PlayerPrefs.GetInt("playersex") == WORDS.Value_sex_male)//男主
 		{
 			maleCallText.text = "义气兄弟";
 			femaleCallText.text = "红颜知己";
@@ -83,8 +83,8 @@ public class FriendSC : MonoBehaviour
 	{
 		// A null list skips both the resize and the cells, while an empty list still resizes to
 		// the 472 minimum.
-		List<DbFriend> girlsL = UtilityFunc.FriendsBySex(1);
-		List<DbFriend> boysL = UtilityFunc.FriendsBySex(0);
+		List<DbFriend> girlsL = UtilityFunc.FriendsBySex(WORDS.Value_sex_female);
+		List<DbFriend> boysL = UtilityFunc.FriendsBySex(WORDS.Value_sex_male);
 		if (girlsL != null)
 		{
 			Debug.Log("girlssss");
@@ -130,24 +130,24 @@ public class FriendSC : MonoBehaviour
 		// 0, 1 or 2 selects the slot the hero takes, and the companion and friend fill the other
 		// two; any other value leaves all three images unchanged.
 		int teamWorkIndex = PlayerPrefs.GetInt("playerteamteamWork");
-		Sprite heroSp = UtilityFunc.RoleSprite(-1);
+		Sprite heroSp = UtilityFunc.RoleSprite(WORDS.Role_Player_ID);
 		// A stored id of 0 means no member in that slot and shows the blank image; otherwise the
 		// path is "role" plus the id plus "m".
 		string girlvPath = PlayerPrefs.GetInt("playergirlinteam") == 0 ? "Images/Utility/blank" : "Images/Roles/role" + PlayerPrefs.GetInt("playergirlinteam") + "m";
 		string boyvPath = PlayerPrefs.GetInt("playerboyinteam") == 0 ? "Images/Utility/blank" : "Images/Roles/role" + PlayerPrefs.GetInt("playerboyinteam") + "m";
-		if (teamWorkIndex == 0)
+		if (teamWorkIndex == teamOneIndex)
 		{
 			teamOneImg.sprite = heroSp;
 			teamTwoImg.sprite = Resources.Load<Sprite>(girlvPath);
 			teamThreeImg.sprite = Resources.Load<Sprite>(boyvPath);
 		}
-		else if (teamWorkIndex == 1)
+		else if (teamWorkIndex == teamTwoIndex)
 		{
 			teamOneImg.sprite = Resources.Load<Sprite>(girlvPath);
 			teamTwoImg.sprite = heroSp;
 			teamThreeImg.sprite = Resources.Load<Sprite>(boyvPath);
 		}
-		else if (teamWorkIndex == 2)
+		else if (teamWorkIndex == teamThreeIndex)
 		{
 			teamOneImg.sprite = Resources.Load<Sprite>(boyvPath);
 			teamTwoImg.sprite = Resources.Load<Sprite>(girlvPath);

@@ -109,7 +109,7 @@ public class HonorPC : MonoBehaviour
                     if (p.canAttack > 0) 
                     {
                         DbPlace dbPlace = UtilityFunc.PlaceByID(p.ids);
-                        if (dbPlace == null || dbPlace != null && dbPlace.occupy == 0) 
+                        if (dbPlace == null || dbPlace != null && dbPlace.occupy == WORDS.Place_occupy_no) 
                         {
                             occupyAll = false;
                             tipText += p.name + ",";
@@ -138,7 +138,7 @@ public class HonorPC : MonoBehaviour
                     if (p.canSelling > 0) 
                     {
                         DbPlace dbPlace = UtilityFunc.PlaceByID(p.ids);
-                        if (dbPlace == null || dbPlace != null && dbPlace.openStore == 0) 
+                        if (dbPlace == null || dbPlace != null && dbPlace.openStore == WORDS.Place_Open_store_no) 
                         {
                             ableSelling = false;
                             tipText += p.name + ",";

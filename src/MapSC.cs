@@ -94,11 +94,11 @@ public class MapSC : MonoBehaviour
 			DbPlace placeData = UtilityFunc.PlaceByID(placeCell.placeID);
 			if (placeData != null)
 			{
-				if (placeData.occupy == 1)
+				if (placeData.occupy == WORDS.Place_occupy_ok)
 				{
 					placeCell.flagImg.gameObject.SetActive(true);
 				}
-				if (placeData.openStore == 1)
+				if (placeData.openStore == WORDS.Place_Open_store_ok)
 				{
 					placeCell.storeImg.gameObject.SetActive(true);
 					placeCell.storeNameText.gameObject.SetActive(true);

@@ -49,8 +49,8 @@ public class PlaceDetailPC : MonoBehaviour {
         ids = placeID;
 
         DbPlace dbPlace = UtilityFunc.PlaceByID(placeID);
-        bool occupied = dbPlace != null && dbPlace.occupy != 0;
-        bool hasStore = dbPlace != null && dbPlace.openStore != 0;
+        bool occupied = dbPlace != null && dbPlace.occupy != WORDS.Place_occupy_no;
+        bool hasStore = dbPlace != null && dbPlace.openStore != WORDS.Place_Open_store_no;
         if (place.canAttack == 0 || occupied)
         {
             occupyBtn.gameObject.SetActive(false);
@@ -108,7 +108,7 @@ public class PlaceDetailPC : MonoBehaviour {
     {
         if (UtilityFunc.BoolValueOfPref("playerquitJH"))
         {
-            UtilityFunc.SureTip(UtilityFunc.TopViewTrans(), "重出江湖？！", "退隐后重出会减" + 1000 + "点声望！", BackJH);
+            UtilityFunc.SureTip(UtilityFunc.TopViewTrans(), "重出江湖？！", "退隐后重出会减" + WORDS.Quit_JH_honor + "点声望！", BackJH);
         }else
         {
             UtilityFunc.SureTip(UtilityFunc.TopViewTrans(), "确定退隐江湖？！", "退隐后，不可战斗，销声匿迹。", QuitJH);
@@ -118,14 +118,14 @@ public class PlaceDetailPC : MonoBehaviour {
     void QuitJH()
     {
         UtilityFunc.SetBoolValueOfPref("playerquitJH", true);
-        UtilityFunc.ChangeHonor(1000);
+        UtilityFunc.ChangeHonor(WORDS.Quit_JH_honor);
         UtilityFunc.ShowAndAddRecord("退隐江湖", UtilityFunc.MonthAndDayByChinese() + "你退隐江湖.从此不问江湖事，快活似神仙.", string.Empty);
         Destroy(this.gameObject);
     }
     void BackJH()
     {
         UtilityFunc.SetBoolValueOfPref("playerquitJH", false);
-        UtilityFunc.ChangeHonor(-1000);
+        UtilityFunc.ChangeHonor(-WORDS.Quit_JH_honor);
         UtilityFunc.ShowAndAddRecord("重出江湖！", UtilityFunc.MonthAndDayByChinese() + "你重出江湖,看来江湖又要动荡了！", string.Empty);
         Destroy(this.gameObject);
     }
@@ -224,14 +224,14 @@ public class PlaceDetailPC : MonoBehaviour {
     /// </summary>
     void OpenStore() {
         DbPlace dbPlace = UtilityFunc.PlaceByID(ids);
-        if (dbPlace != null && dbPlace.openStore == 1)
+        if (dbPlace != null && dbPlace.openStore == WORDS.Place_Open_store_ok)
         {
             UtilityFunc.ShowTipTextNobg("你已开业！");
             return;
         }
         Place place = FileC.instance.jsonPlaceArr[ids];
         int money = PlayerPrefs.GetInt("playermoney");
-        int needMoney = place.canSelling * 10000;
+        int needMoney = place.canSelling * WORDS.Open_store_money_perStar;
         if (money >= needMoney)
         {
             UtilityFunc.SureTip(UtilityFunc.TopViewTrans(), "确认开设店铺？", "将耗费你" + needMoney + "铜钱", StoreOpenWork);
@@ -248,9 +248,9 @@ public class PlaceDetailPC : MonoBehaviour {
     void StoreOpenWork()
     {
         Place place = FileC.instance.jsonPlaceArr[ids];
-        int needMoney = place.canSelling * 10000;
-        int addGold = place.canSelling * 30;
-        int careerExp =  place.canSelling * 1000;
+        int needMoney = place.canSelling * WORDS.Open_store_money_perStar;
+        int addGold = place.canSelling * WORDS.Open_store_getGold_perStar;
+        int careerExp =  place.canSelling * WORDS.Open_store_getExp_perStar;
         UtilityFunc.ChangePointGoods(PointGoodsType.PointGoodsGold, addGold);
         UtilityFunc.ChangePointGoods(PointGoodsType.PointGoodsMoney, -needMoney);
         UtilityFunc.AddCareerExp(careerExp);
@@ -311,7 +311,7 @@ public class PlaceDetailPC : MonoBehaviour {
             case 3:
                 if (needNum != PlayerPrefs.GetInt("playersex")) {
                     canJoin = false;
-                    tip = joinPlace.placeName + (needNum == 1 ? "不收男弟子" : "不收女弟子");
+                    tip = joinPlace.placeName + (needNum == WORDS.Value_sex_female ? "不收男弟子" : "不收女弟子");
                 }
                 break;
             //等级

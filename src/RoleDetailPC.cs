@@ -101,10 +101,10 @@ public class RoleDetailPC : MonoBehaviour {
             UpFriendLevel(ids);
         });
         Debug.Log(friend.nickName + friend.ids + ":" + friend.inTeam);
-        Debug.Log(friend.inTeam == 0 ? "btn_enterTeam" : "btn_outTeam");
-        enterTeamBtn.image.sprite = UtilityFunc.BtnSprite(friend.inTeam == 0 ? "btn_enterTeam" : "btn_outTeam");
+        Debug.Log(friend.inTeam == (int)FriendInTeam.FriendInTeamNot ? "btn_enterTeam" : "btn_outTeam");
+        enterTeamBtn.image.sprite = UtilityFunc.BtnSprite(friend.inTeam == (int)FriendInTeam.FriendInTeamNot ? "btn_enterTeam" : "btn_outTeam");
         enterTeamBtn.onClick.AddListener(()=> {
-            if (friend.inTeam == 0)
+            if (friend.inTeam == (int)FriendInTeam.FriendInTeamNot)
             {
                 EnterTeam();
             }
@@ -118,9 +118,9 @@ public class RoleDetailPC : MonoBehaviour {
         });
         friendBtn.gameObject.SetActive(false);
         // The level-up cost is paid in goods 46 for a role with sex 0 and goods 47 otherwise.
-        needImg.sprite = UtilityFunc.GoodsSprite(role.sex == 0 ? 46 : 47);
-        haveImg.sprite = UtilityFunc.GoodsSprite(role.sex == 0 ? 46 : 47);
-        haveText.text = UtilityFunc.GoodsAmount(role.sex == 0 ? 46 : 47).ToString();
+        needImg.sprite = UtilityFunc.GoodsSprite(role.sex == WORDS.Value_sex_male ? WORDS.ID_wine : WORDS.ID_flower);
+        haveImg.sprite = UtilityFunc.GoodsSprite(role.sex == WORDS.Value_sex_male ? WORDS.ID_wine : WORDS.ID_flower);
+        haveText.text = UtilityFunc.GoodsAmount(role.sex == WORDS.Value_sex_male ? WORDS.ID_wine : WORDS.ID_flower).ToString();
         needText.text = UtilityFunc.UpFriendNeed(friend.level).ToString();
     }
 
@@ -227,7 +227,7 @@ public class RoleDetailPC : MonoBehaviour {
     /// </summary>
     void EnterTeam() {
         // A slot holds one friend of each sex, so the one already there leaves it.
-        int previous = PlayerPrefs.GetInt(FileC.instance.jsonRoleArr[ids].sex == 0 ? "playerboyinteam" : "playergirlinteam");
+        int previous = PlayerPrefs.GetInt(FileC.instance.jsonRoleArr[ids].sex == WORDS.Value_sex_male ? "playerboyinteam" : "playergirlinteam");
         if (previous != 0) UtilityFunc.FriendTeamWork(previous, false);
         UtilityFunc.FriendTeamWork(ids, true);
         RefreshTeam();
@@ -267,12 +267,12 @@ public class RoleDetailPC : MonoBehaviour {
     {
         DbFriend friend = UtilityFunc.FriendByID(friendID);
         Role role = FileC.instance.jsonRoleArr[friend.ids];
-        if (friend.level >= 200)
+        if (friend.level >= WORDS.Top_friend_level)
         {
             UtilityFunc.ShowTip("已至顶级", "无需再升！", UtilityFunc.TopViewTrans());
             return;
         }
-        int needGoodsId = role.sex == 0 ? 46 : 47;
+        int needGoodsId = role.sex == WORDS.Value_sex_male ? WORDS.ID_wine : WORDS.ID_flower;
         string goodsName = FileC.instance.jsonGoodsArr[needGoodsId].name;
         int haveHeart = UtilityFunc.GoodsAmount(needGoodsId);
         int needHeart = UtilityFunc.UpFriendNeed(friend.level);

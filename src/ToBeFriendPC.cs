@@ -42,7 +42,7 @@ public class ToBeFriendPC : MonoBehaviour
         int sexNeedGoodsNum = SexGoodsNumByPotential(roleTemp.potential);
         // Role sex 0 is paid with goods 46 and any other sex with goods 47. This mapping must stay
         // identical to the one in AddFriend.
-        int sexNeedGoodsId = roleTemp.sex == 0 ? 46 : 47;
+        int sexNeedGoodsId = roleTemp.sex == WORDS.Value_sex_male ? WORDS.ID_wine : WORDS.ID_flower;
         bool isGoodsOK = UtilityFunc.GoodsAmount(sexNeedGoodsId) >= sexNeedGoodsNum;
         //条件
         bool isNeedOK;
@@ -140,7 +140,7 @@ public class ToBeFriendPC : MonoBehaviour
         Role roleTemp = FileC.instance.jsonRoleArr[roleID];
         //性别对应物品
         int needGoodsNum = SexGoodsNumByPotential(roleTemp.potential);
-        int needGoodsId = roleTemp.sex == 0 ? 46 : 47;
+        int needGoodsId = roleTemp.sex == WORDS.Value_sex_male ? WORDS.ID_wine : WORDS.ID_flower;
         //去掉交友物品
         UtilityFunc.ChangeGoods(needGoodsId, -needGoodsNum);
         //结交需求处理
@@ -182,11 +182,11 @@ public class ToBeFriendPC : MonoBehaviour
         {
             desString = "茫茫人海，" + roleTemp.name + "与你相遇，结为知己，从此江湖不再寂寞。";
         }
-        else if (roleTemp.sex == 0)
+        else if (roleTemp.sex == WORDS.Value_sex_male)
         {
             desString = "你与" + roleTemp.name + "结为异姓兄弟，把酒言欢，共闯江湖。";
         }
-        else if (roleTemp.sex == 1)
+        else if (roleTemp.sex == WORDS.Value_sex_female)
         {
             desString = "你与" + roleTemp.name + "义结金兰，从此以后你们就是好姐妹啦。";
         }
@@ -236,7 +236,7 @@ public class ToBeFriendPC : MonoBehaviour
                 // needNum holds the required player sex, with 0 shown as male and any other value
                 // as female.
                 if (roleTemp.needNum == PlayerPrefs.GetInt("playersex")) { isOK = true; }
-                needString += "只结交" + (roleTemp.needNum == 0 ? "男性" : "女性") + "做朋友。";
+                needString += "只结交" + (roleTemp.needNum == WORDS.Value_sex_male ? "男性" : "女性") + "做朋友。";
                 break;
             case 7:
                 if (roleTemp.needNum <= PlayerPrefs.GetInt("playerlove")) { isOK = true; }
@@ -277,7 +277,7 @@ public class ToBeFriendPC : MonoBehaviour
                 break;
             case 16:
                 var placeDb = UtilityFunc.PlaceByID(roleTemp.needNum);
-                if (placeDb != null && placeDb.openStore == 1) { isOK = true; }
+                if (placeDb != null && placeDb.openStore == WORDS.Place_Open_store_ok) { isOK = true; }
                 // needNum is used as a place index; the store must be open (openStore == 1).
                 needString += "在" + FileC.instance.jsonPlaceArr[roleTemp.needNum].name + "开店。";
                 break;
