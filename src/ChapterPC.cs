@@ -25,14 +25,14 @@ public class ChapterPC : MonoBehaviour
         goodsText.text = "建议等级:" + (txdy.ids * 7 + 1);
         chapterImg.sprite = Resources.Load("Images/Chapter/chapter" + chapterID, typeof(Sprite)) as Sprite;
 
-        int chapterId = PlayerPrefs.GetInt("playerTxdyChapter");
-        int chapterLevel = PlayerPrefs.GetInt("playerTxdyChapterLevel");
+        int savedChapterID = PlayerPrefs.GetInt("playerTxdyChapter");
+        int savedChapterLevel = PlayerPrefs.GetInt("playerTxdyChapterLevel");
         int totalLevel = UtilityFunc.StringToStringArray(txdy.fighters).Length;
         // The saved chapter and later ones show the next stage as saved level + 1 out of the
         // total. Earlier chapters count as cleared.
-        if (chapterID >= chapterId)
+        if (chapterID >= savedChapterID)
         {
-            levelText.text = "关卡:" + (chapterLevel + 1) + "/" + totalLevel;
+            levelText.text = "关卡:" + (savedChapterLevel + 1) + "/" + totalLevel;
         }
         else
         {
@@ -45,11 +45,11 @@ public class ChapterPC : MonoBehaviour
 
     void ShowDetail ()
     {
-        Transform fightViewTransform = GameObject.Find("View").transform;
+        Transform viewTrans = GameObject.Find("View").transform;
         //显示详情
-        GameObject choosefightPrefab = Resources.Load("Prefabs/ChapterDetail") as GameObject;
-        Transform itemContentTransform = Instantiate(choosefightPrefab.transform,fightViewTransform);
-        ChapterDetailPC itemContent = itemContentTransform.GetComponent<ChapterDetailPC>();
-        itemContent.InitView(ids);
+        GameObject chapterDetailPrefab = Resources.Load("Prefabs/ChapterDetail") as GameObject;
+        Transform chapterDetailTrans = Instantiate(chapterDetailPrefab.transform,viewTrans);
+        ChapterDetailPC chapterDetail = chapterDetailTrans.GetComponent<ChapterDetailPC>();
+        chapterDetail.InitView(ids);
     }
 }

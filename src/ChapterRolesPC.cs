@@ -18,27 +18,27 @@ public class ChapterRolesPC : MonoBehaviour,IPointerClickHandler
 
     bool canFight = true;
 
-    public void InitView (int chapterID,int preLevel,int[] roleArr)
+    public void InitView (int chapterID,int stageLevel,int[] roleArr)
     {
         chapterIds = chapterID;
-        level = preLevel;
+        level = stageLevel;
         roles = roleArr;
         levelText.text = (level + 1).ToString();
         portraitImg.sprite = UtilityFunc.RoleSprite(roles[0]);
 
-        int chapterId = PlayerPrefs.GetInt("playerTxdyChapter");
-        int chapterLevel = PlayerPrefs.GetInt("playerTxdyChapterLevel");
+        int savedChapterID = PlayerPrefs.GetInt("playerTxdyChapter");
+        int savedChapterLevel = PlayerPrefs.GetInt("playerTxdyChapterLevel");
 
         // Only the saved chapter and later ones are gated. In the saved chapter the stage at the
         // saved level is highlighted and higher stages are locked; a later chapter is locked
         // whole. Earlier chapters leave every stage open.
-        if (chapterIds >= chapterId)
+        if (chapterIds >= savedChapterID)
         {
-            if (level == chapterLevel && chapterIds == chapterId)
+            if (level == savedChapterLevel && chapterIds == savedChapterID)
             {
                 bgImg.sprite = Resources.Load("Images/Bg/num_bg2", typeof(Sprite)) as Sprite;
             }
-            else if (level > chapterLevel || chapterIds > chapterId)
+            else if (level > savedChapterLevel || chapterIds > savedChapterID)
             {
                 canFight = false;
                 bgImg.sprite = Resources.Load("Images/Bg/num_bg3", typeof(Sprite)) as Sprite;
@@ -61,8 +61,8 @@ public class ChapterRolesPC : MonoBehaviour,IPointerClickHandler
     void Fighting ()
     {
         Txdy txdy = FileC.instance.jsonTxdyArr[chapterIds];
-        string preEnemyTeam = UtilityFunc.StringToStringArray(txdy.fighters)[level];
-        int[] enemyTeam = UtilityFunc.EnemyTeamSort(preEnemyTeam);
+        string enemyTeamString = UtilityFunc.StringToStringArray(txdy.fighters)[level];
+        int[] enemyTeam = UtilityFunc.EnemyTeamSort(enemyTeamString);
         // If EnemyTeamSort returns null, the tap does nothing.
         if (enemyTeam != null)
         {

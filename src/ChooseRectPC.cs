@@ -31,13 +31,13 @@ public class ChooseRectPC : MonoBehaviour
         desText.text = desString;
         myGoodsArr = goodsArr;
 
-        List<string> goodsStringArr = new List<string>();
+        List<string> goodsNames = new List<string>();
         for (int i = 0; i < goodsArr.Length; i++)
         {
-            goodsStringArr.Add(FileC.instance.jsonGoodsArr[goodsArr[i]].name);
+            goodsNames.Add(FileC.instance.jsonGoodsArr[goodsArr[i]].name);
         }
         dropdown.ClearOptions();
-        dropdown.AddOptions(goodsStringArr);
+        dropdown.AddOptions(goodsNames);
         dropdown.onValueChanged.AddListener(ChooseGoods);
 
         // goodsArr must not be empty, because its first entry is the default view.

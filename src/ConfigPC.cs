@@ -62,8 +62,8 @@ public class ConfigPC : MonoBehaviour
     void AnHaoDoing()
     {
         Transform inputSureTransform = UtilityFunc.InitPrefab("Prefabs/InputSure", UtilityFunc.TopViewTrans());
-        InputSurePC inputSureContent = inputSureTransform.GetComponent<InputSurePC>();
-        inputSureContent.InitView("500元宝奖励(每个存档)。在公众号回复 暗号，即可.\n微信公众号：新笑游戏\n新笑游戏是我新创的团队，以前一直一个人做，希望新团队给大家带来更多的快乐，感谢支持。", AnHaoPrize);
+        InputSurePC inputSurePC = inputSureTransform.GetComponent<InputSurePC>();
+        inputSurePC.InitView("500元宝奖励(每个存档)。在公众号回复 暗号，即可.\n微信公众号：新笑游戏\n新笑游戏是我新创的团队，以前一直一个人做，希望新团队给大家带来更多的快乐，感谢支持。", AnHaoPrize);
 
     }
 

@@ -15,14 +15,14 @@ public class ContentCellPC : MonoBehaviour
 
     int id;
 
-    public void InitView (int RoleIds)
+    public void InitView (int roleID)
     {
-        id = RoleIds;
+        id = roleID;
         contentBtn.onClick.AddListener(ShowRoleDetail);
-        contentImg.sprite = UtilityFunc.RoleSprite(RoleIds);
-        titleText.text = FileC.instance.jsonRoleArr[RoleIds].name;
-        DbRole db = UtilityFunc.DbRoleByID(RoleIds);
-        if (db != null && db.win > 0)
+        contentImg.sprite = UtilityFunc.RoleSprite(roleID);
+        titleText.text = FileC.instance.jsonRoleArr[roleID].name;
+        DbRole dbRole = UtilityFunc.DbRoleByID(roleID);
+        if (dbRole != null && dbRole.win > 0)
         {
             // The marker is only ever switched on here. Otherwise it keeps the prefab's state.
             winImg.gameObject.SetActive(true);

@@ -65,17 +65,17 @@ public class EquipDoingPC : MonoBehaviour {
 
 	void AddCells (int equipID, int goodsNum,string equipTypeKeyString) {
 		Transform item = UtilityFunc.InitPrefab ("Prefabs/EquipCell",content);
-		EquipCellPC scriptEquipCell = item.GetComponent<EquipCellPC> ();
-		scriptEquipCell.InitView (equipID, goodsNum,equipTypeKeyString);
+		EquipCellPC equipCell = item.GetComponent<EquipCellPC> ();
+		equipCell.InitView (equipID, goodsNum,equipTypeKeyString);
 	}
 
 	void OldEquipSetting (int goodsID,string equipTypeKeyString) {
-		Goods data = FileC.instance.jsonGoodsArr [goodsID];
+		Goods goods = FileC.instance.jsonGoodsArr [goodsID];
 		oldEquipImage.sprite = UtilityFunc.GoodsSprite (goodsID);
-		oldEquipName.text = data.name;
-		oldEquipDes.text = data.des;
+		oldEquipName.text = goods.name;
+		oldEquipDes.text = goods.des;
 		oldEquipProp.text = UtilityFunc.GoodsProp (goodsID); 
-		starImg.sprite = UtilityFunc.GoodsBg (data.star);
+		starImg.sprite = UtilityFunc.GoodsBg (goods.star);
 
 		downBtn.onClick.AddListener (delegate {
 			Debug.Log ("pudown:" + equipTypeKeyString);

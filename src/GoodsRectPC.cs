@@ -52,9 +52,9 @@ public class GoodsRectPC : MonoBehaviour, IPointerClickHandler
     {
         // Needs an object named "View" in the scene.
         Transform viewTrans = GameObject.Find("View").transform;
-        GameObject tGoodsDetailGo = (GameObject)Resources.Load("Prefabs/GoodsDetail");
-        Transform detailTrans = Instantiate(tGoodsDetailGo.transform, viewTrans);
-        GoodsDetailPC detailGD = detailTrans.GetComponent<GoodsDetailPC>();
-        detailGD.InitView(ids);
+        GameObject goodsDetailPrefab = (GameObject)Resources.Load("Prefabs/GoodsDetail");
+        Transform detailTrans = Instantiate(goodsDetailPrefab.transform, viewTrans);
+        GoodsDetailPC goodsDetail = detailTrans.GetComponent<GoodsDetailPC>();
+        goodsDetail.InitView(ids);
     }
 }

@@ -45,39 +45,39 @@ public class JianghuSC : MonoBehaviour
 	void AddChapters()
 	{
 		int chapterIndex = PlayerPrefs.GetInt("playerTxdyChapter");
-		float beDetH = 889f;
-		float beCellCG = 10f;
-		float beCellW = UtilityFunc.RealScreenW();
+		float contentH = 889f;
+		float cellGap = 10f;
+		float cellW = UtilityFunc.RealScreenW();
 		// Cells keep a 768:300 ratio at full screen width, e.g. 768 gives 300 and 1080 gives
 		// 421.875.
-		float beCellH = beCellW * 300 / 768;
+		float cellH = cellW * 300 / 768;
 		// The stored chapter index is zero-based, so index 2 with 300-high cells needs 3 × 310 =
 		// 930. Only the 13 cells drawn below count.
-		float contentBeH = (Mathf.Min(chapterIndex, 12) + 1) * (beCellH + beCellCG);
+		float neededContentH = (Mathf.Min(chapterIndex, 12) + 1) * (cellH + cellGap);
 		//content 矫正
-		if (contentBeH > beDetH)
+		if (neededContentH > contentH)
 		{
-			contentRect.sizeDelta = new Vector2(beCellW, contentBeH);
+			contentRect.sizeDelta = new Vector2(cellW, neededContentH);
 			// Shifted down by half the extra height, e.g. 889/2 - 930/2 = -20.5, and later
 			// positions use the new height.
-			contentRect.localPosition = new Vector2(0, beDetH / 2 - contentBeH / 2);
-			beDetH = contentBeH;
+			contentRect.localPosition = new Vector2(0, contentH / 2 - neededContentH / 2);
+			contentH = neededContentH;
 		}
 		// At most 13 entries, indexes 0 to 12, whatever the stored chapter index.
 		for (int i = 0; i <= chapterIndex && i <= 12; i++)
 		{
-			Txdy chapterOne = FileC.instance.jsonTxdyArr[i];
-			GameObject aChapterObj = (GameObject)Resources.Load("Prefabs/Chapter");
-			Transform Chapter = Instantiate(aChapterObj.transform,
+			Txdy txdy = FileC.instance.jsonTxdyArr[i];
+			GameObject chapterPrefab = (GameObject)Resources.Load("Prefabs/Chapter");
+			Transform chapterTrans = Instantiate(chapterPrefab.transform,
 			                                new Vector3(0, 0, 0), Quaternion.identity, content);
-			RectTransform Chapter_RT = Chapter.GetComponent<RectTransform>();
+			RectTransform chapterRT = chapterTrans.GetComponent<RectTransform>();
 			// Uniform scale maps 768 units to the real screen width.
-			Chapter_RT.localScale = new Vector3(beCellW / 768, beCellW / 768, 0f);
+			chapterRT.localScale = new Vector3(cellW / 768, cellW / 768, 0f);
 			// 67.5 equals half of topBarH.
-			Chapter_RT.localPosition = new Vector2(0, beDetH / 2 - i * (beCellCG + beCellH) 
-			                                       - beCellH / 2 - 67.5f);
-			ChapterPC ChapterSC = Chapter.GetComponent<ChapterPC>();
-			ChapterSC.InitView(chapterOne.ids);
+			chapterRT.localPosition = new Vector2(0, contentH / 2 - i * (cellGap + cellH) 
+			                                       - cellH / 2 - 67.5f);
+			ChapterPC chapterPC = chapterTrans.GetComponent<ChapterPC>();
+			chapterPC.InitView(txdy.ids);
 		}
 	}
 

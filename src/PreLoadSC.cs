@@ -49,12 +49,12 @@ public class PreLoadSC : MonoBehaviour
 		{
 			Debug.Log("load444");
 			FirstLaunchUtility();
-			Transform setRole = UtilityFunc.InitPrefab("Prefabs/RoleSetting", UtilityFunc.TopViewTrans());//置于最上
-			RoleSettingPC setRoleSC = setRole.GetComponent<RoleSettingPC>();
-			setRoleSC.InitView(true, WORDS.Playerfile_startIndex);
+			Transform roleSettingTrans = UtilityFunc.InitPrefab("Prefabs/RoleSetting", UtilityFunc.TopViewTrans());//置于最上
+			RoleSettingPC roleSettingPC = roleSettingTrans.GetComponent<RoleSettingPC>();
+			roleSettingPC.InitView(true, WORDS.Playerfile_startIndex);
 			Transform showingDialog = UtilityFunc.InitPrefab("Prefabs/ShowDialog", UtilityFunc.TopViewTrans());
-			ShowingDialogPC showingSC = showingDialog.GetComponent<ShowingDialogPC>();
-			showingSC.InitView(new string[] { "江湖",
+			ShowingDialogPC showingDialogPC = showingDialog.GetComponent<ShowingDialogPC>();
+			showingDialogPC.InitView(new string[] { "江湖",
 			                                  "一个是非之地",
 			                                  "这里有名门正派",
 			                                  "也有邪门歪道",

@@ -24,10 +24,10 @@ public class RoleAddTextPC : MonoBehaviour {
         Sequence seq = DOTween.Sequence();
         float textAniTime = 0.1f;
 
-        float disTime = 0.3f;
+        float holdTime = 0.3f;
         seq.Append(addText.transform.DOMoveY(startY + (moveDis), textAniTime));
         seq.Append(addText.DOFade(1, textAniTime));
-        seq.AppendInterval(disTime);
+        seq.AppendInterval(holdTime);
         seq.Append(addText.transform.DOMoveY(startY +(2* moveDis), textAniTime*3));
         seq.Join(addText.DOFade(0, textAniTime*3));
         seq.AppendCallback(() => { Destroy(this.gameObject); });

@@ -46,15 +46,15 @@ public class RoleSettingPC : MonoBehaviour {
 			{
 				Destroy(this.gameObject);
 			});
-		List<string> mList = new List<string> ();
+		List<string> careerNames = new List<string> ();
 		for(int i =0;i<FileC.instance.jsonCareerArr.Length;i++)
 		{
-			mList.Add (FileC.instance.jsonCareerArr[i].name);
+			careerNames.Add (FileC.instance.jsonCareerArr[i].name);
 		}
 		// Options follow jsonCareerArr order, so the dropdown index is used directly as the career
 		// index in BasicBodyData.
 		careerList.ClearOptions ();
-		careerList.AddOptions (mList);
+		careerList.AddOptions (careerNames);
 		careerList.onValueChanged.AddListener(ChooseCareer);
 		maleBtn.onClick.AddListener (ChooseMale);
 		femaleBtn.onClick.AddListener (ChooseFemale);

@@ -51,14 +51,14 @@ public class SaveFileCellPC : MonoBehaviour {
 	}
 
 	void ShowInfo(int fileIndex){
-		JsonPlayerFile jpf = PlayPrefArr (fileIndex);
-		PrefFile[] prefarr = jpf.content;
+		JsonPlayerFile jpf = ReadPlayerFile (fileIndex);
+		PrefFile[] prefs = jpf.content;
 		// FriendsAll and PlaceAll read the slot in prefileindex, so it points at this cell's slot meanwhile.
-		int preIndex = PlayerPrefs.GetInt ("prefileindex");
+		int currentFileIndex = PlayerPrefs.GetInt ("prefileindex");
 		PlayerPrefs.SetInt ("prefileindex", fileIndex);
 		System.Collections.Generic.List<DbFriend> friends = UtilityFunc.FriendsAll ();
 		System.Collections.Generic.List<DbPlace> places = UtilityFunc.PlaceAll ();
-		PlayerPrefs.SetInt ("prefileindex", preIndex);
+		PlayerPrefs.SetInt ("prefileindex", currentFileIndex);
 
 		int occupyCount = 0;
 		int openStoreCount = 0;
@@ -67,11 +67,11 @@ public class SaveFileCellPC : MonoBehaviour {
 			snString = friends.Count + "个好友 ";
 		}
 		if (places != null) {
-			for (int a = 0; a < places.Count; a++) {
-				if (places[a].occupy == 1) {
+			for (int i = 0; i < places.Count; i++) {
+				if (places[i].occupy == 1) {
 					occupyCount = occupyCount + 1;
 				} 
-				if (places[a].openStore == 1) {
+				if (places[i].openStore == 1) {
 					openStoreCount = openStoreCount + 1;
 				}
 			}
@@ -85,20 +85,20 @@ public class SaveFileCellPC : MonoBehaviour {
 		roleSN.text = snString;
 
 		// Only these three keys are read. int.Parse throws on a non-numeric sex or career value.
-		for(int i=0;i<prefarr.Length;i++){
-			if (prefarr [i].prefKey == "playersex") {
-				roleImg.sprite = UtilityFunc.UtilitySprite ( int.Parse(prefarr [i].prefValue)==0 ? "head_male" : "head_female");	
-			}else if (prefarr [i].prefKey == "playername") {
-				roleName.text = prefarr [i].prefValue;
-			}else if(prefarr [i].prefKey == "playercareer"){
-				roleCareer.text = FileC.instance.jsonCareerArr[int.Parse(prefarr[i].prefValue)].name;
+		for(int i=0;i<prefs.Length;i++){
+			if (prefs [i].prefKey == "playersex") {
+				roleImg.sprite = UtilityFunc.UtilitySprite ( int.Parse(prefs [i].prefValue)==0 ? "head_male" : "head_female");	
+			}else if (prefs [i].prefKey == "playername") {
+				roleName.text = prefs [i].prefValue;
+			}else if(prefs [i].prefKey == "playercareer"){
+				roleCareer.text = FileC.instance.jsonCareerArr[int.Parse(prefs[i].prefValue)].name;
 			}
 		}
 	}
-	JsonPlayerFile PlayPrefArr(int fileIndex){
-		string fileNaem = UtilityFunc.TxtPathName (fileIndex);
-		string strarray = File.ReadAllText(fileNaem);
-		JsonPlayerFile jpf = JsonUtility.FromJson<JsonPlayerFile>(strarray);
+	JsonPlayerFile ReadPlayerFile(int fileIndex){
+		string filePath = UtilityFunc.TxtPathName (fileIndex);
+		string json = File.ReadAllText(filePath);
+		JsonPlayerFile jpf = JsonUtility.FromJson<JsonPlayerFile>(json);
 		return jpf;
 	}
 
@@ -132,22 +132,22 @@ public class SaveFileCellPC : MonoBehaviour {
 		Debug.Log ("新建文档：" + fileIndex);
 		// The current slot is written out before the role-setting screen opens for the new slot.
 		UtilityFunc.SaveTxtFile (PlayerPrefs.GetInt("prefileindex"));
-		Transform creatTrans = UtilityFunc.InitPrefab ("Prefabs/RoleSetting", UtilityFunc.TopViewTrans ());
-		RoleSettingPC rsPC = creatTrans.GetComponent<RoleSettingPC> ();
-		rsPC.InitView (false,fileIndex);
+		Transform roleSettingTrans = UtilityFunc.InitPrefab ("Prefabs/RoleSetting", UtilityFunc.TopViewTrans ());
+		RoleSettingPC roleSettingPC = roleSettingTrans.GetComponent<RoleSettingPC> ();
+		roleSettingPC.InitView (false,fileIndex);
 	}
 	void UseNewFile(int fileIndex){
 		Debug.Log ("使用新文档：" + fileIndex);
-		JsonPlayerFile jpf = PlayPrefArr (fileIndex);
-		PrefFile[] prefarr = jpf.content;
-		for(int i=0;i<prefarr.Length;i++){
-			PrefFile ef = prefarr [i];
+		JsonPlayerFile jpf = ReadPlayerFile (fileIndex);
+		PrefFile[] prefs = jpf.content;
+		for(int i=0;i<prefs.Length;i++){
+			PrefFile pref = prefs [i];
 			// A valueType of "0" is stored as an int and "1" as a string. Any other type is
 			// skipped.
-			if (ef.valueType == "0") {
-				PlayerPrefs.SetInt (ef.prefKey, int.Parse (ef.prefValue));
-			} else if (ef.valueType == "1") {
-				PlayerPrefs.SetString (ef.prefKey, ef.prefValue);
+			if (pref.valueType == "0") {
+				PlayerPrefs.SetInt (pref.prefKey, int.Parse (pref.prefValue));
+			} else if (pref.valueType == "1") {
+				PlayerPrefs.SetString (pref.prefKey, pref.prefValue);
 			}
 			Debug.Log ("setKey:" + i);
 		}

@@ -71,13 +71,13 @@ public class SellManyPC : MonoBehaviour {
 		}
 
 		int total = 0;
-		int sumS = 0;
+		int itemCount = 0;
 		for (int i=0; i<list.Count; i++) {
-			sumS = sumS + list [i].num;
+			itemCount = itemCount + list [i].num;
 		}
 		// Each item pays 50 copper per step of star plus one. For example, 4 blue items at star 2
 		// pay 3*50*4 = 600.
-		total = (star + 1) * 50 * sumS;
+		total = (star + 1) * 50 * itemCount;
 
 		UtilityFunc.ChangePointGoods (PointGoodsType.PointGoodsMoney, total);
 		// Money is added before those items are zeroed, then the bag view is reloaded to match.

@@ -38,7 +38,7 @@ public class SkillDoingPC : MonoBehaviour {
 	void AddCell(int skillID , bool isOldSkill=false){
 		Debug.Log ("add:"+skillID);
 		Transform skillTrans = UtilityFunc.InitPrefab ("Prefabs/SkillCell", content);
-		SkillCellPC scellPC = skillTrans.GetComponent<SkillCellPC> ();
-		scellPC.InitView (skillID , isOldSkill);
+		SkillCellPC skillCell = skillTrans.GetComponent<SkillCellPC> ();
+		skillCell.InitView (skillID , isOldSkill);
 	}
 }

@@ -19,10 +19,10 @@ public class SkillRectPC : MonoBehaviour {
 		});
 	}
 
-	void ShowDetail(int skillIds){
+	void ShowDetail(int skillID){
 		Transform skilldetailTrans = UtilityFunc.InitPrefab ("Prefabs/SkillDetail", UtilityFunc.TopViewTrans ());
-		SkillDetailPC sdPC = skilldetailTrans.GetComponent<SkillDetailPC>();
-		sdPC.InitView (skillIds);
+		SkillDetailPC skillDetail = skilldetailTrans.GetComponent<SkillDetailPC>();
+		skillDetail.InitView (skillID);
 	}
 
 }

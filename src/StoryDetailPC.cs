@@ -21,9 +21,9 @@ public class StoryDetailPC : MonoBehaviour
 
 
 
-        Story storyM = FileC.instance.jsonStoryArr[storyIndex];
-        titleText.text = storyM.name;
-        contentText.text = storyM.des;
+        Story story = FileC.instance.jsonStoryArr[storyIndex];
+        titleText.text = story.name;
+        contentText.text = story.des;
 
         prizeBtn.onClick.AddListener(() =>
         {
@@ -42,11 +42,11 @@ public class StoryDetailPC : MonoBehaviour
 
     private bool IsTaskOk(int storyIndex)
     {
-        Story storyM = FileC.instance.jsonStoryArr[storyIndex];
+        Story story = FileC.instance.jsonStoryArr[storyIndex];
         bool taskOK = false;
 
         // Type 0 always passes and type 1 never does; any other value falls through as not done.
-        switch (storyM.taskType)
+        switch (story.taskType)
         {
             case 0:
                 taskOK = true;
@@ -57,7 +57,7 @@ public class StoryDetailPC : MonoBehaviour
             case 2:
                 // Type 2 passes when the held amount of taskNeed reaches taskNeedNum, e.g. 5 held
                 // against 5 needed.
-                if (UtilityFunc.GoodsAmount(storyM.taskNeed) >= storyM.taskNeedNum)
+                if (UtilityFunc.GoodsAmount(story.taskNeed) >= story.taskNeedNum)
                 {
                     taskOK = true;
                 }
@@ -72,18 +72,18 @@ public class StoryDetailPC : MonoBehaviour
 
     private void PrizeGet(int storyIndex)
     {
-        Story storyM = FileC.instance.jsonStoryArr[storyIndex];
+        Story story = FileC.instance.jsonStoryArr[storyIndex];
 
         bool taskOK = IsTaskOk(storyIndex);
         if (taskOK)
         {
             //奖励
-            UtilityFunc.ChangeGoods(storyM.prizeType, storyM.prizeNum);
+            UtilityFunc.ChangeGoods(story.prizeType, story.prizeNum);
             // Progress advances by exactly one chapter after the reward, so the next panel opens
             // chapter storyIndex + 1.
             PlayerPrefs.SetInt("playerstoryindex", storyIndex + 1);
             PlayerPrefs.Save();
-            UtilityFunc.ShowGetGoodsView(storyM.prizeType, storyM.prizeNum);
+            UtilityFunc.ShowGetGoodsView(story.prizeType, story.prizeNum);
 
             Destroy(gameObject);
         }
