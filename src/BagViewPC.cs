@@ -35,8 +35,7 @@ public class BagViewPC : MonoBehaviour {
         }
         void InitView() {
                 UtilityWork();
-                List<DbGoods> goodsAll = UtilityFunc.GoodsAll();
-                AddGoods(goodsAll);
+                AddGoods(UtilityFunc.GoodsAll());
         }
         void AddGoods(List<DbGoods> goodsList) {
                 // An unknown type in ShowGoodsByType arrives here as null, and the list is left

@@ -40,8 +40,7 @@ public class EquipDoingPC : MonoBehaviour {
 			Destroy (this.gameObject);
 		});
 
-		int type = (int)equipType;
-		List<DbGoods> goods =  UtilityFunc.GoodsByType (GoodsType.GoodsTypeEquip,type);
+		List<DbGoods> goods =  UtilityFunc.GoodsByType (GoodsType.GoodsTypeEquip,(int)equipType);
 
 		// With no owned goods of this type, the list stays empty.
 		if (goods == null) {

@@ -51,8 +51,7 @@ public class SaveFileCellPC : MonoBehaviour {
 	}
 
 	void ShowInfo(int fileIndex){
-		JsonPlayerFile jpf = ReadPlayerFile (fileIndex);
-		PrefFile[] prefs = jpf.content;
+		PrefFile[] prefs = ReadPlayerFile (fileIndex).content;
 		// FriendsAll and PlaceAll read the slot in prefileindex, so it points at this cell's slot meanwhile.
 		int currentFileIndex = PlayerPrefs.GetInt ("prefileindex");
 		PlayerPrefs.SetInt ("prefileindex", fileIndex);
@@ -98,8 +97,7 @@ public class SaveFileCellPC : MonoBehaviour {
 	JsonPlayerFile ReadPlayerFile(int fileIndex){
 		string filePath = UtilityFunc.TxtPathName (fileIndex);
 		string json = File.ReadAllText(filePath);
-		JsonPlayerFile jpf = JsonUtility.FromJson<JsonPlayerFile>(json);
-		return jpf;
+		return JsonUtility.FromJson<JsonPlayerFile>(json);
 	}
 
 	/// <summary>
@@ -138,8 +136,7 @@ public class SaveFileCellPC : MonoBehaviour {
 	}
 	void UseNewFile(int fileIndex){
 		Debug.Log ("使用新文档：" + fileIndex);
-		JsonPlayerFile jpf = ReadPlayerFile (fileIndex);
-		PrefFile[] prefs = jpf.content;
+		PrefFile[] prefs = ReadPlayerFile (fileIndex).content;
 		for(int i=0;i<prefs.Length;i++){
 			PrefFile pref = prefs [i];
 			// A valueType of "0" is stored as an int and "1" as a string. Any other type is

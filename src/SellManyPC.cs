@@ -65,8 +65,7 @@ public class SellManyPC : MonoBehaviour {
 		List<DbGoods> list = UtilityFunc.GoodsByStar(GoodsType.GoodsTypeEquip , star);
 		// Only null counts as nothing to sell. An empty list carries on and pays 0.
 		if (list == null) {
-			Transform superVTrans = GameObject.Find("View").transform;
-			UtilityFunc.ShowTip("无法卖出", "没有相关物品" ,superVTrans);
+			UtilityFunc.ShowTip("无法卖出", "没有相关物品" ,GameObject.Find("View").transform);
 			return;
 		}
 

@@ -17,7 +17,7 @@ public class SkillCellPC : MonoBehaviour {
 		skillNameText.text = isOldSkill ? "【 卸下 】" : skill.name;
 
 		skillBtn.onClick.AddListener (() => {
-			UseSkill(skillID , isOldSkill ? false:true);
+			UseSkill(skillID , !isOldSkill);
 		});
 	}
 

@@ -67,8 +67,7 @@ public class SkillDetailPC : MonoBehaviour {
 	/// Cost scales with the current level. Star 2 at level 3 needs 2*100*3 = 600 points.
 	/// </summary>
 	int UpNeedWxd(int preLevel , int skillStar){
-		int needTotal = skillStar * 100 * (int)preLevel;
-		return needTotal;
+		return skillStar * 100 * preLevel;
 	}
 
 	/// <summary>

@@ -74,8 +74,7 @@ public class StoryDetailPC : MonoBehaviour
     {
         Story story = FileC.instance.jsonStoryArr[storyIndex];
 
-        bool taskOK = IsTaskOk(storyIndex);
-        if (taskOK)
+        if (IsTaskOk(storyIndex))
         {
             //奖励
             UtilityFunc.ChangeGoods(story.prizeType, story.prizeNum);
