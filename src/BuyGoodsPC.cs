@@ -82,7 +82,7 @@ public class BuyGoodsPC : MonoBehaviour {
         }
         void ReduceNum() {
                 // The buttons keep the quantity between 1 and maxNum (100).
-                if (numToBuy > 1) {
+                if (numToBuy > minNum) {
                         numToBuy--;
                 }
                 RefreshData();

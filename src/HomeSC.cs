@@ -29,14 +29,14 @@ public class HomeSC : MonoBehaviour
 	{
 		MenuBtnWork();
 		// Place 6 is checked before sex, so this portrait wins for either sex.
-		if (PlayerPrefs.GetInt("playercareerplace") == 6)//特殊肖像
+		if (PlayerPrefs.GetInt("playercareerplace") == WORDS.Career_place_shaolin)//特殊肖像
 		{
 			portraitImg.sprite = UtilityFunc.UtilitySprite("head_male2");
 		}
 		else
 		{
 			portraitImg.sprite = UtilityFunc.UtilitySprite(
-				 PlayerPrefs.GetInt("playersex") == 0 ? "head_male" : "head_female");
+				 PlayerPrefs.GetInt("playersex") == WORDS.Value_sex_male ? "head_male" : "head_female");
 		}
 		nameText.text = PlayerPrefs.GetString("playername");
 		// These open as panels under the top view, and the Home scene stays loaded beneath them.

@@ -53,7 +53,7 @@ public class JianghuSC : MonoBehaviour
 		float cellH = cellW * 300 / 768;
 		// The stored chapter index is zero-based, so index 2 with 300-high cells needs 3 × 310 =
 		// 930. Only the 13 cells drawn below count.
-		float neededContentH = (Mathf.Min(chapterIndex, 12) + 1) * (cellH + cellGap);
+		float neededContentH = (Mathf.Min(chapterIndex, WORDS.Top_Chapter_ids) + 1) * (cellH + cellGap);
 		//content 矫正
 		if (neededContentH > contentH)
 		{
@@ -64,7 +64,7 @@ public class JianghuSC : MonoBehaviour
 			contentH = neededContentH;
 		}
 		// At most 13 entries, indexes 0 to 12, whatever the stored chapter index.
-		for (int i = 0; i <= chapterIndex && i <= 12; i++)
+		for (int i = 0; i <= chapterIndex && i <= WORDS.Top_Chapter_ids; i++)
 		{
 			Txdy txdy = FileC.instance.jsonTxdyArr[i];
 			GameObject chapterPrefab = (GameObject)Resources.Load("Prefabs/Chapter");
@@ -73,9 +73,8 @@ public class JianghuSC : MonoBehaviour
 			RectTransform chapterRT = chapterTrans.GetComponent<RectTransform>();
 			// Uniform scale maps 768 units to the real screen width.
 			chapterRT.localScale = new Vector3(cellW / 768, cellW / 768, 0f);
-			// 67.5 equals half of topBarH.
 			chapterRT.localPosition = new Vector2(0, contentH / 2 - i * (cellGap + cellH) 
-			                                       - cellH / 2 - 67.5f);
+			                                       - cellH / 2 - topBarH / 2);
 			ChapterPC chapterPC = chapterTrans.GetComponent<ChapterPC>();
 			chapterPC.InitView(txdy.ids);
 		}

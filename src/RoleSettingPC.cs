@@ -72,7 +72,7 @@ public class RoleSettingPC : MonoBehaviour {
 		maleChooseImg.gameObject.SetActive (true);
 		femaleChooseImg.gameObject.SetActive (false);
 		roleImg.sprite = Resources.Load<Sprite> ("Images/Roles/male");
-		sexValue = 0;
+		sexValue = WORDS.Value_sex_male;
 	}
 
 	void ChooseFemale()
@@ -80,7 +80,7 @@ public class RoleSettingPC : MonoBehaviour {
 		maleChooseImg.gameObject.SetActive (false);
 		femaleChooseImg.gameObject.SetActive (true);
 		roleImg.sprite = Resources.Load<Sprite> ("Images/Roles/female");
-		sexValue = 1;
+		sexValue = WORDS.Value_sex_female;
 	}
 
 	void EnterJianghu()

@@ -67,10 +67,10 @@ public class SaveFileCellPC : MonoBehaviour {
 		}
 		if (places != null) {
 			for (int i = 0; i < places.Count; i++) {
-				if (places[i].occupy == 1) {
+				if (places[i].occupy == WORDS.Place_occupy_ok) {
 					occupyCount = occupyCount + 1;
 				} 
-				if (places[i].openStore == 1) {
+				if (places[i].openStore == WORDS.Place_Open_store_ok) {
 					openStoreCount = openStoreCount + 1;
 				}
 			}
@@ -86,7 +86,7 @@ public class SaveFileCellPC : MonoBehaviour {
 		// Only these three keys are read. int.Parse throws on a non-numeric sex or career value.
 		for(int i=0;i<prefs.Length;i++){
 			if (prefs [i].prefKey == "playersex") {
-				roleImg.sprite = UtilityFunc.UtilitySprite ( int.Parse(prefs [i].prefValue)==0 ? "head_male" : "head_female");	
+				roleImg.sprite = UtilityFunc.UtilitySprite ( int.Parse(prefs [i].prefValue)==WORDS.Value_sex_male ? "head_male" : "head_female");	
 			}else if (prefs [i].prefKey == "playername") {
 				roleName.text = prefs [i].prefValue;
 			}else if(prefs [i].prefKey == "playercareer"){

@@ -10,7 +10,7 @@ public class SaveFilePC : MonoBehaviour {
 			Destroy(this.gameObject);
 		});
 		// Builds four cells for slot indices 0 to 3 inclusive.
-		for(int i=0;i<=3;i++){
+		for(int i=WORDS.Playerfile_startIndex;i<=WORDS.Playerfile_MaxIndex;i++){
 			Transform sfTrans = UtilityFunc.InitPrefab("Prefabs/SaveFileCell" , content);
 			SaveFileCellPC sfPC = sfTrans.GetComponent<SaveFileCellPC>();
 			sfPC.InitView(i);

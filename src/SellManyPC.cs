@@ -76,7 +76,7 @@ public class SellManyPC : MonoBehaviour {
 		}
 		// Each item pays 50 copper per step of star plus one. For example, 4 blue items at star 2
 		// pay 3*50*4 = 600.
-		total = (star + 1) * 50 * itemCount;
+		total = (star + 1) * WORDS.Equip_perStar_price * itemCount;
 
 		UtilityFunc.ChangePointGoods (PointGoodsType.PointGoodsMoney, total);
 		// Money is added before those items are zeroed, then the bag view is reloaded to match.

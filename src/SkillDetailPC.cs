@@ -67,7 +67,7 @@ public class SkillDetailPC : MonoBehaviour {
 	/// Cost scales with the current level. Star 2 at level 3 needs 2*100*3 = 600 points.
 	/// </summary>
 	int UpNeedWxd(int preLevel , int skillStar){
-		return skillStar * 100 * preLevel;
+		return skillStar * WORDS.WXD_need_per_level * preLevel;
 	}
 
 	/// <summary>
