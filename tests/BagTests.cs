@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 6: the bag, a good's detail (sell, use, learn) and selling equipment by star.</summary>
+/// <summary>The bag, a good's detail (sell, use, learn) and selling equipment by star.</summary>
 public class BagTests
 {
     const string Bag = "View/BagView/";

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 12 (role detail, befriending, the one-to-one fight) and 13 (Friends).</summary>
+/// <summary>Role detail, befriending and the one-to-one fight, and the Friends scene.</summary>
 public class FriendTests
 {
     const string Detail = "View/RoleDetail(Clone)/";

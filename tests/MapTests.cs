@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 10 and 11: the Map, its place cells and stories, and the place detail.</summary>
+/// <summary>The Map, its place cells and stories, and the place detail.</summary>
 public class MapTests
 {
     const string Yes = "click View/Dialog(Clone)/rightBtn";

@@ -49,7 +49,7 @@ public sealed class Session : IDisposable
         return Screen;
     }
 
-    /// <summary>Job 1's path: the new-character form filled in and confirmed, on to Map.</summary>
+    /// <summary>The first launch's path: the new-character form filled in and confirmed, on to Map.</summary>
     public string NewCharacter(string family = "令狐", string own = "冲", int career = 0, bool female = false)
     {
         Do("wait 1");
