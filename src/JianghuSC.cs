@@ -52,8 +52,10 @@ public class JianghuSC : MonoBehaviour
 		// 421.875.
 		float cellH = cellW * 300 / 768;
 		// The stored chapter index is zero-based, so index 2 with 300-high cells needs 3 × 310 =
-		// 930. Only the 13 cells drawn below count.
-		float neededContentH = (Mathf.Min(chapterIndex, WORDS.Top_Chapter_ids) + 1) * (cellH + cellGap);
+		// 930. Only the cells drawn below count: at most 13, indexes 0 to 12, whatever the stored
+		// chapter index.
+		int lastChapter = Mathf.Min(chapterIndex, WORDS.Top_Chapter_ids);
+		float neededContentH = (lastChapter + 1) * (cellH + cellGap);
 		//content 矫正
 		if (neededContentH > contentH)
 		{
@@ -63,8 +65,7 @@ public class JianghuSC : MonoBehaviour
 			contentRect.localPosition = new Vector2(0, contentH / 2 - neededContentH / 2);
 			contentH = neededContentH;
 		}
-		// At most 13 entries, indexes 0 to 12, whatever the stored chapter index.
-		for (int i = 0; i <= chapterIndex && i <= WORDS.Top_Chapter_ids; i++)
+		for (int i = 0; i <= lastChapter; i++)
 		{
 			Txdy txdy = FileC.instance.jsonTxdyArr[i];
 			GameObject chapterPrefab = (GameObject)Resources.Load("Prefabs/Chapter");
